@@ -1,0 +1,17 @@
+using UnityEngine;
+
+[System.Serializable]
+public class InminentCollision : MonoBehaviour {
+    AudioClip ding_clip;
+
+    public virtual void Start() {
+        this.ding_clip = (AudioClip)UnityEngine.Resources.Load("Audio/pito", typeof(AudioClip));
+    }
+
+    public virtual void OnTriggerEnter(Collider other) {
+        if ((other.name == "TrainAudios")) AudioSource.PlayClipAtPoint(this.ding_clip, ((Component)this).transform.position);
+    }
+
+    public virtual void Main() {
+    }
+}

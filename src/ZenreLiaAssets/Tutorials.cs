@@ -1,0 +1,19 @@
+using System;
+using UnityEngine;
+using System.Runtime.Remoting;
+using Object=UnityEngine.Object;
+
+[Serializable]
+public class Tutorial : MonoBehaviour
+{
+	[NonSerialized]
+	public static int LANG_EN;
+	[NonSerialized]
+	public static int LANG_ES = 1;
+	[NonSerialized]
+	public static String demo = "camión";
+
+	public virtual void Main ()
+	{
+	}
+}
