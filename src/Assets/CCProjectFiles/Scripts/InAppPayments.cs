@@ -294,6 +294,7 @@ public class InAppPayments : MonoBehaviour
 
 	public static void requestPurchase(string name)
 	{
+		MyBuyCode = name;
 		response_received = false;
 		responseCode = 1;
 		PlayerPrefs.SetString("payPrice", name);
@@ -742,6 +743,7 @@ public class InAppPayments : MonoBehaviour
 		if (!GlobalData.isAmazon && Mathf.Floor(Time.realtimeSinceStartup) > (float)this.previousTime)
 		{
 			this.previousTime = (int)Mathf.Floor(Time.realtimeSinceStartup);
+			if (AndroidManager.SurplusTime > 0) AndroidManager.SurplusTime--;
 		}
 	}
 

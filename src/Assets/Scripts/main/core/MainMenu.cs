@@ -93,7 +93,7 @@ public partial class MainMenu : MonoBehaviour {
 	
 	int audio_active = 0;
 
-	[System.NonSerialized] static int state = 0;
+	[System.NonSerialized] public static int state = 0;
 	[System.NonSerialized] static int last_state = 0;
 
 	[System.NonSerialized] static int unlocking_level = -1;
@@ -733,6 +733,7 @@ public partial class MainMenu : MonoBehaviour {
 			Debug.Log("fistTime in MainMenu");
 			
 			LevelSelection.coins_manager = new PointsManager("secret_key","PendingUpdate");
+			GetComponent<DailyRewards>().init();
 			
 			e_num++;
 			PlayerPrefs.SetInt("NumExecutions", e_num);
@@ -1217,6 +1218,13 @@ public partial class MainMenu : MonoBehaviour {
 		mERA_State = 1;
 	}
 	
+	public static string formatNumber(string num)
+	{
+		for (int i = num.Length-3; i > 0; i -= 3)
+			num = num.Insert(i, mile_separator);
+		return num;
+	}
+
 	public void showCoins()
 	{
 		bool show_feature = true;
@@ -2064,6 +2072,16 @@ public partial class MainMenu : MonoBehaviour {
 					{
 						if (GUI.Button(rect_level, "",levelbuttonstyle) && !alerta_visible)	//进入关卡创建游戏时执行的代码
 						{
+							isCanEnterPlay = intents_left_infinite == 1 || intents_left > 0;
+							if (!isCanEnterPlay) showBuyIntentWithButton(); else {
+							if (intents_left_infinite != 1 && --intents_left == DefaultIntentsLeft-1)
+							{	// a spend from the full count starts the countdown to the next point
+								AndroidManager.SurplusTime = RecoveryOneIntentLeftTime;
+								intents_left_last_time = System.DateTime.Now.ToString("yyyy-MM-dd H:mm:ss");
+								PlayerPrefs.SetString("intentsLeftLastTime",intents_left_last_time);
+							}
+							PlayerPrefs.SetInt("intents_left",intents_left);
+							PlayerPrefs.Save();
 							AudioSource.PlayClipAtPoint(click_clip, transform.position);
 							currentLevel = i+1;
 							last_state = 4;
@@ -2071,6 +2089,7 @@ public partial class MainMenu : MonoBehaviour {
 							next_level_time = Time.realtimeSinceStartup;
 							AndroidManager.GetInstance().CloseBanner();
 							AndroidManager.GetInstance().ShowAllAd();
+							}
 						}
 						if (state == 4)
 							showLabel(rect_level.left+rect_level.width*0.02f,rect_level.top,rect_level.width*0.8f,rect_level.height,55,snum);

@@ -1,0 +1,386 @@
+// Stand-in for Unity's engine (UnityEngine), written for this project: Object, GameObject, Component, Transform, MonoBehaviour, messages.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class HideInInspector : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		public Type m_Type0, m_Type1;
+		public RequireComponent(Type t) { m_Type0 = t; }
+		public RequireComponent(Type t, Type t1) { m_Type0 = t; m_Type1 = t1; }
+	}
+
+	public class Object
+	{
+		static int nextId;
+		internal static int NextId() => System.Threading.Interlocked.Increment(ref nextId);
+		internal int id = NextId();
+		internal bool destroyed;
+		string objName = "";
+		public virtual string name { get => objName; set => objName = value; }
+		public int GetInstanceID() => id;
+		public override string ToString() => name + " (" + GetType().FullName + ")";
+		public override bool Equals(object o) => ReferenceEquals(this, o) || (o == null && destroyed);
+		public override int GetHashCode() => id;
+
+		internal static bool IsNull(Object o) => (object)o == null || o.destroyed;
+		public static implicit operator bool(Object o) => !IsNull(o);
+		public static bool operator ==(Object a, Object b)
+		{
+			if ((object)a == null) return IsNull(b);
+			if ((object)b == null) return a.destroyed;
+			return ReferenceEquals(a, b);
+		}
+		public static bool operator !=(Object a, Object b) => !(a == b);
+
+		public static Object Instantiate(Object original) => Engine.Clone(original, null, null);
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, position, rotation);
+		public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, null);
+		public static void Destroy(Object obj) => Engine.Destroy(obj, 0);
+		public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
+		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
+		public static void DontDestroyOnLoad(Object target)
+		{
+			GameObject g = target as GameObject ?? (target as Component)?.gameObject;
+			if (g != null) g.transform.root.gameObject.keep = true;
+		}
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			var found = Engine.FindAll(type).ToList();
+			var arr = Array.CreateInstance(type, found.Count);
+			for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
+			return (Object[])arr;
+		}
+		public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindAll(typeof(T)).Cast<T>().ToArray();
+		public static Object FindObjectOfType(Type type) => Engine.FindAll(type).FirstOrDefault();
+		public static T FindObjectOfType<T>() where T : Object => (T)Engine.FindAll(typeof(T)).FirstOrDefault();
+	}
+
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> comps = new List<Component>();
+		internal bool activeSelfField = true, keep;
+		readonly Transform tr;
+		public string tag = "Untagged";
+		public int layer;
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name)
+		{
+			this.name = name;
+			tr = new Transform();
+			tr.go = this;
+			comps.Add(tr);
+			Engine.Register(this);
+		}
+		public GameObject(string name, params Type[] components) : this(name)
+		{
+			foreach (var t in components) AddComponent(t);
+		}
+
+		public Transform transform => tr;
+		public GameObject gameObject => this;
+		public bool activeSelf => activeSelfField;
+		public bool activeInHierarchy => activeSelfField && (tr.parentT == null || tr.parentT.gameObject.activeInHierarchy);
+		public bool active { get => activeInHierarchy; set => SetActive(value); }
+		public bool CompareTag(string t) => tag == t;
+
+		public void SetActive(bool value) => Engine.ChangeActive(this, () => activeSelfField = value);
+		public void SetActiveRecursively(bool value) => Engine.ChangeActive(this, () => SetAll(tr, value));
+		static void SetAll(Transform t, bool value)
+		{
+			t.gameObject.activeSelfField = value;
+			foreach (var c in t.children) SetAll(c, value);
+		}
+
+		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+		public Component AddComponent(Type type)
+		{
+			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (var rt in new[] { rc.m_Type0, rc.m_Type1 })
+					if (rt != null && GetComponent(rt) == null) AddComponent(rt);
+			var c = (Component)Activator.CreateInstance(type, true);
+			Attach(c);
+			if (Engine.building == 0 && activeInHierarchy && c is MonoBehaviour mb) Engine.Wake(mb);
+			return c;
+		}
+		internal void Attach(Component c)
+		{
+			c.go = this;
+			comps.Add(c);
+			Engine.Track(c);
+		}
+
+		public Component GetComponent(Type type)
+		{
+			foreach (var c in comps) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+			return null;
+		}
+		public T GetComponent<T>() where T : class => GetComponent(typeof(T)) as T;
+		public Component GetComponent(string type)
+		{
+			foreach (var c in comps) if (c.GetType().Name == type && !c.destroyed) return c;
+			return null;
+		}
+		public Component[] GetComponents(Type type) => comps.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();
+		public T[] GetComponents<T>() where T : class => comps.Where(c => !c.destroyed).OfType<T>().ToArray();
+		public Component GetComponentInChildren(Type type) => InChildren(tr, type, false).FirstOrDefault();
+		public T GetComponentInChildren<T>() where T : class => GetComponentInChildren(typeof(T)) as T;
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => InChildren(tr, type, includeInactive).ToArray();
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : class => InChildren(tr, typeof(T), includeInactive).Cast<T>().ToArray();
+		static IEnumerable<Component> InChildren(Transform t, Type type, bool inactive)
+		{
+			if (!inactive && !t.gameObject.activeInHierarchy) yield break;
+			foreach (var c in t.gameObject.comps) if (type.IsInstanceOfType(c) && !c.destroyed) yield return c;
+			foreach (var ch in t.children.ToArray())
+				foreach (var c in InChildren(ch, type, inactive)) yield return c;
+		}
+
+		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			if (!activeInHierarchy) return;
+			bool got = Engine.Message(this, methodName, value, value != null);
+			if (!got && options == SendMessageOptions.RequireReceiver) Engine.Note("Error: SendMessage " + methodName + " has no receiver!");
+		}
+		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
+		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			bool got = false;
+			foreach (var t in Subtree(tr))
+				if (t.gameObject.activeInHierarchy) got |= Engine.Message(t.gameObject, methodName, value, value != null);
+			if (!got && options == SendMessageOptions.RequireReceiver) Engine.Note("Error: BroadcastMessage " + methodName + " has no receiver!");
+		}
+		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			bool got = false;
+			for (var t = tr; t != null; t = t.parentT)
+				if (t.gameObject.activeInHierarchy) got |= Engine.Message(t.gameObject, methodName, value, value != null);
+			if (!got && options == SendMessageOptions.RequireReceiver) Engine.Note("Error: SendMessageUpwards " + methodName + " has no receiver!");
+		}
+		internal static IEnumerable<Transform> Subtree(Transform t)
+		{
+			yield return t;
+			foreach (var c in t.children.ToArray())
+				foreach (var d in Subtree(c)) yield return d;
+		}
+
+		public static GameObject Find(string name)
+		{
+			if (name.Contains('/'))
+			{
+				string[] p = name.TrimStart('/').Split(new[] { '/' }, 2);
+				foreach (var g in Engine.Objects())
+					if (g.tr.parentT == null && g.name == p[0] && g.activeInHierarchy)
+					{
+						var t = p.Length > 1 ? g.tr.Find(p[1]) : g.tr;
+						if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+					}
+				return null;
+			}
+			return Engine.Objects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+		}
+		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.Objects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
+		public static GameObject FindWithTag(string tag) => Engine.Objects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
+		public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
+
+		// Unity 4 shortcuts
+		public Renderer renderer => GetComponent<Renderer>();
+		public AudioSource audio => GetComponent<AudioSource>();
+		public Rigidbody rigidbody => GetComponent<Rigidbody>();
+		public Animation animation => GetComponent<Animation>();
+		public Camera camera => GetComponent<Camera>();
+		public Collider collider => GetComponent<Collider>();
+	}
+
+	public class Component : Object
+	{
+		internal GameObject go;
+		public GameObject gameObject => go;
+		public Transform transform => go?.transform;
+		public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
+		public string tag { get => go.tag; set => go.tag = value; }
+		public bool active { get => go.active; set => go.active = value; }
+		public bool CompareTag(string t) => go.tag == t;
+
+		public Component GetComponent(Type type) => go.GetComponent(type);
+		public T GetComponent<T>() where T : class => go.GetComponent<T>();
+		public Component GetComponent(string type) => go.GetComponent(type);
+		public Component[] GetComponents(Type type) => go.GetComponents(type);
+		public T[] GetComponents<T>() where T : class => go.GetComponents<T>();
+		public Component GetComponentInChildren(Type type) => go.GetComponentInChildren(type);
+		public T GetComponentInChildren<T>() where T : class => go.GetComponentInChildren<T>();
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => go.GetComponentsInChildren(type, includeInactive);
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : class => go.GetComponentsInChildren<T>(includeInactive);
+
+		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
+		public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, null, options);
+		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.BroadcastMessage(methodName, value, options);
+		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessageUpwards(methodName, value, options);
+
+		public Renderer renderer => go.renderer;
+		public AudioSource audio => go.audio;
+		public Rigidbody rigidbody => go.rigidbody;
+		public Animation animation => go.animation;
+		public Camera camera => go.camera;
+		public Collider collider => go.collider;
+
+		// fix-ups after Instantiate copied the fields (deep copies of what a component owns)
+		internal virtual void AfterClone() { }
+	}
+
+	public class Behaviour : Component
+	{
+		bool isEnabled = true;
+		public bool enabled
+		{
+			get => isEnabled;
+			set
+			{
+				if (isEnabled == value) return;
+				isEnabled = value;
+				if (this is MonoBehaviour mb && mb.awoken && go != null && go.activeInHierarchy)
+					Engine.Call(mb, value ? "OnEnable" : "OnDisable");
+			}
+		}
+		internal void SetEnabledRaw(bool v) => isEnabled = v;
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool awoken, started;
+		internal int guiDepth;
+		public bool useGUILayout = true;
+
+		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine, null);
+		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			var m = Engine.Find(GetType(), methodName, value != null);
+			if (m == null) { Engine.Note("Error: Coroutine '" + methodName + "' couldn't be started!"); return null; }
+			object r;
+			try { r = Engine.Invoke(this, m, value, value != null); }
+			catch (Exception e) { Engine.LogException(e, GetType().Name + "." + methodName); return null; }
+			if (r is IEnumerator ie) return Engine.StartRoutine(this, ie, methodName);
+			return new Coroutine { done = true };
+		}
+		public void StopCoroutine(string methodName) => Engine.StopRoutines(this, r => r.methodName == methodName);
+		public void StopCoroutine(IEnumerator routine) => Engine.StopRoutines(this, r => r.routine == routine);
+		public void StopAllCoroutines() => Engine.StopRoutines(this, r => true);
+
+		public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1);
+		public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
+		public void CancelInvoke() => Engine.CancelInvokes(this, null);
+		public void CancelInvoke(string methodName) => Engine.CancelInvokes(this, methodName);
+		public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
+
+		public static void print(object message) => Debug.Log(message);
+	}
+
+	public class Transform : Component, IEnumerable
+	{
+		internal Transform parentT;
+		internal readonly List<Transform> children = new List<Transform>();
+		internal Vector3 lp;
+		internal Quaternion lr = Quaternion.identity;
+		internal Vector3 ls = Vector3.one;
+
+		public Vector3 localPosition { get => lp; set => lp = value; }
+		public Quaternion localRotation { get => lr; set => lr = value; }
+		public Vector3 localScale { get => ls; set => ls = value; }
+		public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
+		public Vector3 position
+		{
+			get => parentT == null ? lp : parentT.TransformPoint(lp);
+			set => lp = parentT == null ? value : parentT.InverseTransformPoint(value);
+		}
+		public Quaternion rotation
+		{
+			get => parentT == null ? lr : parentT.rotation * lr;
+			set => lr = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
+		}
+		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+		public Vector3 lossyScale => parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls);
+		public Vector3 right => rotation * Vector3.right;
+		public Vector3 up => rotation * Vector3.up;
+		public Vector3 forward => rotation * Vector3.forward;
+
+		public Vector3 TransformPoint(Vector3 p)
+		{
+			Vector3 q = lp + lr * Vector3.Scale(ls, p);
+			return parentT == null ? q : parentT.TransformPoint(q);
+		}
+		public Vector3 InverseTransformPoint(Vector3 p)
+		{
+			Vector3 q = parentT == null ? p : parentT.InverseTransformPoint(p);
+			q = Quaternion.Inverse(lr) * (q - lp);
+			return new Vector3(ls.x != 0 ? q.x / ls.x : 0, ls.y != 0 ? q.y / ls.y : 0, ls.z != 0 ? q.z / ls.z : 0);
+		}
+		public Vector3 TransformDirection(Vector3 d) => rotation * d;
+		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
+
+		public Transform parent { get => parentT; set => SetParent(value, true); }
+		public void SetParent(Transform p, bool worldPositionStays = true)
+		{
+			if (p == parentT) return;
+			Vector3 wp = position, ws = lossyScale;
+			Quaternion wr = rotation;
+			Engine.ChangeActive(go, () =>
+			{
+				parentT?.children.Remove(this);
+				parentT = p;
+				p?.children.Add(this);
+			});
+			if (!worldPositionStays) return;
+			position = wp;
+			rotation = wr;
+			Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+			ls = new Vector3(ps.x != 0 ? ws.x / ps.x : ws.x, ps.y != 0 ? ws.y / ps.y : ws.y, ps.z != 0 ? ws.z / ps.z : ws.z);
+		}
+		internal void SetParentRaw(Transform p) { parentT = p; p.children.Add(this); }
+
+		public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
+		public int childCount => children.Count;
+		public Transform GetChild(int i) => children[i];
+		public Transform Find(string path)
+		{
+			Transform t = this;
+			foreach (var part in path.Split('/'))
+			{
+				t = t.children.FirstOrDefault(c => c.name == part && !c.destroyed);
+				if (t == null) return null;
+			}
+			return t;
+		}
+		public Transform FindChild(string name) => Find(name);
+		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
+		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
+	}
+
+	public class YieldInstruction { }
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal readonly float seconds;
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+	}
+
+	public class Coroutine : YieldInstruction
+	{
+		internal MonoBehaviour owner;
+		internal IEnumerator routine;
+		internal string methodName;
+		internal object waitFor;
+		internal int minFrame;
+		internal double until;
+		internal bool done;
+	}
+}
