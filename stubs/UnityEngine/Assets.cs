@@ -131,7 +131,6 @@ namespace UnityEngine
 		}
 		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-		public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
 		public Texture GetTexture(string property) => textures.TryGetValue(property, out var t) ? t : null;
 		public void SetTexture(string property, Texture t) => textures[property] = t;
 		public Color GetColor(string property) => colors.TryGetValue(property, out var c) ? c : Color.white;
@@ -145,7 +144,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		Material[] mats = { new Material() };
 		public Material material { get => mats[0]; set => mats[0] = value; }
-		public Material sharedMaterial { get => mats[0]; set => mats[0] = value; }
 		public Material[] materials { get => mats; set => mats = value; }
 		internal override void AfterClone() { mats = mats.Select(m => m != null ? new Material(m) : null).ToArray(); }
 	}
@@ -153,13 +151,11 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1, pitch = 1;
-		public bool loop, mute;
+		public float volume = 1;
+		public bool loop;
 		public bool isPlaying => false; // nothing is heard: every sound has ended
 		public void Play() { if (clip != null) Engine.Played.Add(clip.name); }
 		public void Play(ulong delay) => Play();
-		public void PlayOneShot(AudioClip c) { if (c != null) Engine.Played.Add(c.name); }
-		public void PlayOneShot(AudioClip c, float volumeScale) => PlayOneShot(c);
 		public void Stop() { }
 		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { if (c != null) Engine.Played.Add(c.name); }
 		public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) => PlayClipAtPoint(c, position);
@@ -174,7 +170,7 @@ namespace UnityEngine
 	public class AnimationState
 	{
 		public string name;
-		public float normalizedTime, time, speed = 1;
+		public float normalizedTime;
 	}
 
 	// an animation plays at once and is over: it is only recorded ("anim:<name>")
@@ -191,7 +187,6 @@ namespace UnityEngine
 			}
 		}
 		public bool isPlaying => false;
-		public bool IsPlaying(string name) => false;
 		public bool Play() => states.Count > 0 && Play(states[0].name);
 		public bool Play(string name)
 		{
@@ -200,11 +195,10 @@ namespace UnityEngine
 			s.normalizedTime = 1;
 			return true;
 		}
-		public void Stop() { }
 		public IEnumerator GetEnumerator() => states.ToArray().GetEnumerator();
 		internal override void AfterClone()
 		{
-			states = states.Select(s => new AnimationState { name = s.name, normalizedTime = s.normalizedTime, time = s.time, speed = s.speed }).ToList();
+			states = states.Select(s => new AnimationState { name = s.name, normalizedTime = s.normalizedTime }).ToList();
 		}
 	}
 
@@ -329,7 +323,6 @@ namespace UnityEngine
 		}
 		internal void WaitDone() { try { task.Wait(); } catch (Exception) { } }
 		public bool isDone => task.IsCompleted;
-		public float progress => isDone ? 1 : 0;
 		public string error => isDone ? failure : null;
 		public byte[] bytes => isDone && data != null ? data : new byte[0];
 		public string text => Encoding.UTF8.GetString(bytes);
@@ -371,14 +364,11 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get => Engine.fixedDeltaTime; set => Engine.fixedDeltaTime = value; }
 		public static float realtimeSinceStartup => (float)Engine.realtime;
 		public static float timeScale { get => Engine.timeScale; set => Engine.timeScale = value; }
-		public static int frameCount => Engine.frameCount;
-		public static float timeSinceLevelLoad => (float)(Engine.time - Engine.levelStart);
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) => Engine.Note(message?.ToString() ?? "Null");
-		public static void Log(object message, Object context) => Log(message);
 		public static void LogWarning(object message) => Engine.Note("Warning: " + message);
 		public static void LogError(object message) => Engine.Note("Error: " + message);
 	}

@@ -44,10 +44,8 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) => Engine.Clone(original, null, null);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, position, rotation);
-		public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, null);
 		public static void Destroy(Object obj) => Engine.Destroy(obj, 0);
 		public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
-		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject g = target as GameObject ?? (target as Component)?.gameObject;
@@ -60,9 +58,7 @@ namespace UnityEngine
 			for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
 			return (Object[])arr;
 		}
-		public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindAll(typeof(T)).Cast<T>().ToArray();
 		public static Object FindObjectOfType(Type type) => Engine.FindAll(type).FirstOrDefault();
-		public static T FindObjectOfType<T>() where T : Object => (T)Engine.FindAll(typeof(T)).FirstOrDefault();
 	}
 
 	public sealed class GameObject : Object
@@ -82,17 +78,12 @@ namespace UnityEngine
 			comps.Add(tr);
 			Engine.Register(this);
 		}
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (var t in components) AddComponent(t);
-		}
 
 		public Transform transform => tr;
 		public GameObject gameObject => this;
 		public bool activeSelf => activeSelfField;
 		public bool activeInHierarchy => activeSelfField && (tr.parentT == null || tr.parentT.gameObject.activeInHierarchy);
 		public bool active { get => activeInHierarchy; set => SetActive(value); }
-		public bool CompareTag(string t) => tag == t;
 
 		public void SetActive(bool value) => Engine.ChangeActive(this, () => activeSelfField = value);
 		public void SetActiveRecursively(bool value) => Engine.ChangeActive(this, () => SetAll(tr, value));
@@ -126,23 +117,14 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() where T : class => GetComponent(typeof(T)) as T;
-		public Component GetComponent(string type)
-		{
-			foreach (var c in comps) if (c.GetType().Name == type && !c.destroyed) return c;
-			return null;
-		}
-		public Component[] GetComponents(Type type) => comps.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();
-		public T[] GetComponents<T>() where T : class => comps.Where(c => !c.destroyed).OfType<T>().ToArray();
-		public Component GetComponentInChildren(Type type) => InChildren(tr, type, false).FirstOrDefault();
+		public Component GetComponentInChildren(Type type) => InChildren(tr, type).FirstOrDefault();
 		public T GetComponentInChildren<T>() where T : class => GetComponentInChildren(typeof(T)) as T;
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => InChildren(tr, type, includeInactive).ToArray();
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : class => InChildren(tr, typeof(T), includeInactive).Cast<T>().ToArray();
-		static IEnumerable<Component> InChildren(Transform t, Type type, bool inactive)
+		static IEnumerable<Component> InChildren(Transform t, Type type)
 		{
-			if (!inactive && !t.gameObject.activeInHierarchy) yield break;
+			if (!t.gameObject.activeInHierarchy) yield break;
 			foreach (var c in t.gameObject.comps) if (type.IsInstanceOfType(c) && !c.destroyed) yield return c;
 			foreach (var ch in t.children.ToArray())
-				foreach (var c in InChildren(ch, type, inactive)) yield return c;
+				foreach (var c in InChildren(ch, type)) yield return c;
 		}
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
@@ -158,13 +140,6 @@ namespace UnityEngine
 			foreach (var t in Subtree(tr))
 				if (t.gameObject.activeInHierarchy) got |= Engine.Message(t.gameObject, methodName, value, value != null);
 			if (!got && options == SendMessageOptions.RequireReceiver) Engine.Note("Error: BroadcastMessage " + methodName + " has no receiver!");
-		}
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool got = false;
-			for (var t = tr; t != null; t = t.parentT)
-				if (t.gameObject.activeInHierarchy) got |= Engine.Message(t.gameObject, methodName, value, value != null);
-			if (!got && options == SendMessageOptions.RequireReceiver) Engine.Note("Error: SendMessageUpwards " + methodName + " has no receiver!");
 		}
 		internal static IEnumerable<Transform> Subtree(Transform t)
 		{
@@ -190,7 +165,6 @@ namespace UnityEngine
 		}
 		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.Objects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 		public static GameObject FindWithTag(string tag) => Engine.Objects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-		public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
 
 		// Unity 4 shortcuts
 		public Renderer renderer => GetComponent<Renderer>();
@@ -209,22 +183,15 @@ namespace UnityEngine
 		public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
 		public string tag { get => go.tag; set => go.tag = value; }
 		public bool active { get => go.active; set => go.active = value; }
-		public bool CompareTag(string t) => go.tag == t;
 
 		public Component GetComponent(Type type) => go.GetComponent(type);
 		public T GetComponent<T>() where T : class => go.GetComponent<T>();
-		public Component GetComponent(string type) => go.GetComponent(type);
-		public Component[] GetComponents(Type type) => go.GetComponents(type);
-		public T[] GetComponents<T>() where T : class => go.GetComponents<T>();
 		public Component GetComponentInChildren(Type type) => go.GetComponentInChildren(type);
 		public T GetComponentInChildren<T>() where T : class => go.GetComponentInChildren<T>();
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => go.GetComponentsInChildren(type, includeInactive);
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : class => go.GetComponentsInChildren<T>(includeInactive);
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
 		public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, null, options);
 		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.BroadcastMessage(methodName, value, options);
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessageUpwards(methodName, value, options);
 
 		public Renderer renderer => go.renderer;
 		public AudioSource audio => go.audio;
@@ -272,15 +239,11 @@ namespace UnityEngine
 			if (r is IEnumerator ie) return Engine.StartRoutine(this, ie, methodName);
 			return new Coroutine { done = true };
 		}
-		public void StopCoroutine(string methodName) => Engine.StopRoutines(this, r => r.methodName == methodName);
-		public void StopCoroutine(IEnumerator routine) => Engine.StopRoutines(this, r => r.routine == routine);
-		public void StopAllCoroutines() => Engine.StopRoutines(this, r => true);
 
 		public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1);
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
 		public void CancelInvoke() => Engine.CancelInvokes(this, null);
 		public void CancelInvoke(string methodName) => Engine.CancelInvokes(this, methodName);
-		public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
 
 		public static void print(object message) => Debug.Log(message);
 	}
@@ -296,7 +259,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get => lp; set => lp = value; }
 		public Quaternion localRotation { get => lr; set => lr = value; }
 		public Vector3 localScale { get => ls; set => ls = value; }
-		public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
 		public Vector3 position
 		{
 			get => parentT == null ? lp : parentT.TransformPoint(lp);
@@ -309,9 +271,6 @@ namespace UnityEngine
 		}
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 lossyScale => parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls);
-		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
-		public Vector3 forward => rotation * Vector3.forward;
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -324,8 +283,6 @@ namespace UnityEngine
 			q = Quaternion.Inverse(lr) * (q - lp);
 			return new Vector3(ls.x != 0 ? q.x / ls.x : 0, ls.y != 0 ? q.y / ls.y : 0, ls.z != 0 ? q.z / ls.z : 0);
 		}
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
 		public Transform parent { get => parentT; set => SetParent(value, true); }
 		public void SetParent(Transform p, bool worldPositionStays = true)
@@ -348,8 +305,6 @@ namespace UnityEngine
 		internal void SetParentRaw(Transform p) { parentT = p; p.children.Add(this); }
 
 		public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
-		public int childCount => children.Count;
-		public Transform GetChild(int i) => children[i];
 		public Transform Find(string path)
 		{
 			Transform t = this;
@@ -361,7 +316,6 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string name) => Find(name);
-		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 	}
 

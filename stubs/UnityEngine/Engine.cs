@@ -35,7 +35,7 @@ namespace UnityEngine
 		static readonly List<Action> later = new List<Action>();
 
 		// clocks
-		internal static double time, realtime, fixedTime, levelStart;
+		internal static double time, realtime, fixedTime;
 		internal static float deltaTime = FrameTime, fixedDeltaTime = FrameTime, timeScale = 1;
 		internal static int frameCount;
 		internal static bool inFixed;
@@ -95,7 +95,7 @@ namespace UnityEngine
 			keys.Clear();
 			mDown = mUp = mHeld = pressHeld = inGui = clickUsed = false;
 			pressTarget = null; mousePos = Vector3.zero;
-			time = realtime = fixedTime = levelStart = 0;
+			time = realtime = fixedTime = 0;
 			frameCount = 0; timeScale = 1; deltaTime = fixedDeltaTime = FrameTime;
 			pendingLevel = null; loadedLevelName = ""; building = 0;
 			Drawn = new List<Drawn>(); drawing = new List<Drawn>();
@@ -196,7 +196,6 @@ namespace UnityEngine
 				if (!g.destroyed && g.transform.parentT == null && !g.keep) DestroyNow(g);
 			Clean();
 			loadedLevelName = name;
-			levelStart = time;
 			building++;
 			try { build(); }
 			catch (Exception e) { LogException(e, "scene " + name); }
@@ -391,7 +390,6 @@ namespace UnityEngine
 		{
 			foreach (var i in invokes) if (ReferenceEquals(i.owner, mb) && (name == null || i.name == name)) i.dead = true;
 		}
-		internal static bool IsInvoking(MonoBehaviour mb, string name) => invokes.Any(i => !i.dead && ReferenceEquals(i.owner, mb) && i.name == name);
 		static void RunInvokes()
 		{
 			foreach (var i in invokes.ToArray())

@@ -49,14 +49,12 @@ namespace UnityEngine
 		public bool useGravity = true;
 		public bool isKinematic;
 		public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-		public Vector3 position { get => transform.position; set => transform.position = value; }
 	}
 
 	public class Collision
 	{
 		public Collider collider;
 		public Rigidbody rigidbody;
-		public Vector3 relativeVelocity;
 		public GameObject gameObject => collider.gameObject;
 		public Transform transform => collider.transform;
 	}
@@ -64,7 +62,7 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point, normal;
+		public Vector3 point;
 		public float distance;
 		public Rigidbody rigidbody => collider?.attachedRigidbody;
 		public Transform transform => rigidbody != null ? rigidbody.transform : collider?.transform;
@@ -87,7 +85,7 @@ namespace UnityEngine
 				{
 					distance = t;
 					found = true;
-					hit = new RaycastHit { collider = c, point = ray.GetPoint(t), distance = t, normal = -ray.direction };
+					hit = new RaycastHit { collider = c, point = ray.GetPoint(t), distance = t };
 				}
 			}
 			return found;
@@ -159,8 +157,7 @@ namespace UnityEngine
 		}
 		static Collision Hit(Collider other, Collider self)
 		{
-			Rigidbody ro = other.attachedRigidbody, rs = self.attachedRigidbody;
-			return new Collision { collider = other, rigidbody = ro, relativeVelocity = (ro != null ? ro.velocity : Vector3.zero) - (rs != null ? rs.velocity : Vector3.zero) };
+			return new Collision { collider = other, rigidbody = other.attachedRigidbody };
 		}
 		// to the collider's object and, when it differs, to its rigid body's object
 		static void Send(Collider self, string message, object arg)
