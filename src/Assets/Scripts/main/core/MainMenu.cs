@@ -404,7 +404,7 @@ public partial class MainMenu : MonoBehaviour {
 		}//得到当前服务器时间
 
 		int curSurplusTime = RecoveryOneIntentLeftTime;
-		if(canGetServerTime == true && intents_left_last_time!=string.Empty && old_intents_left_last_time!=string.Empty)
+		if(intents_left_last_time!=string.Empty && old_intents_left_last_time!=string.Empty)
 		{
 			double passTime = System.DateTime.Parse(intents_left_last_time).Subtract(System.DateTime.Parse(old_intents_left_last_time)).TotalSeconds;
 			Debug.Log("pass time :"+passTime);
