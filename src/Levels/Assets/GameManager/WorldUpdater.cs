@@ -33,7 +33,6 @@ public class WorldUpdater : MonoBehaviour {
 	private Texture tex_next;
 	private Texture tex_back;
 	private Texture tex_retry;
-	private Texture tex_buy;
 	private Texture tex_no;
 
 	public static void setErrorCause(string key) {
@@ -77,7 +76,6 @@ public class WorldUpdater : MonoBehaviour {
 		tex_next = (Texture)Resources.Load("Buttons/next");
 		tex_back = (Texture)Resources.Load("Buttons/back");
 		tex_retry = (Texture)Resources.Load("Buttons/recover");
-		tex_buy = (Texture)Resources.Load("Buttons/alert_buy2");
 		tex_no = (Texture)Resources.Load("Buttons/2_eras");
 
 		start_time = Time.realtimeSinceStartup;
@@ -111,7 +109,7 @@ public class WorldUpdater : MonoBehaviour {
 
 	void ganar () {
 		string key = "LevelComplete_" + MainMenu.currentWorld + "_" + MainMenu.currentLevel;
-		curPointState = Mathf.Max(PlayerPrefs.GetInt(key, 0), 1 + NUM_ESTRELLAS);
+		curPointState = 1 + NUM_ESTRELLAS;
 		PlayerPrefs.SetInt(key, curPointState);
 		PlayerPrefs.Save();
 		acabar(ESTADO_GANADO);
@@ -157,16 +155,11 @@ public class WorldUpdater : MonoBehaviour {
 			GUI.enabled = true;
 		}
 
-		// out of stamina: as the menu's buy alert, it leads to the stamina purchase
+		// out of stamina: shown while the stamina purchase that comes with it is asked for
 		if (alert_type == 0) {
 			butstyle.normal.background = (Texture2D)tex_bg;
 			GUI.Box(MainMenu.GetRealRect(344, 175, 604, 361), "", butstyle);
 			MainMenu.showLabel(Screen.width*0.29f, Screen.height*0.26f, Screen.width*0.42f, Screen.height*0.30f, 70, LocaleManager.getLiteral("BUY_INTENTS_HINTWORDS"));
-			butstyle.normal.background = (Texture2D)tex_buy;
-			if (GUI.Button(MainMenu.GetRealRect(720, 410, 140, 80), "", butstyle)) {
-				alert_type = -1;
-				InAppPayments.requestPurchase(InAppPayments.buy_coins_8);
-			}
 			butstyle.normal.background = (Texture2D)tex_no;
 			if (GUI.Button(MainMenu.GetRealRect(420, 410, 140, 80), "", butstyle))
 				alert_type = -1;

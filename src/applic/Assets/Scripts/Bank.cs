@@ -14,12 +14,10 @@ public class Bank : MonoBehaviour {
 		solutionRecorder = (SolutionRecorder)GameObject.Find("Main Camera").GetComponent(typeof(SolutionRecorder));
 	}
 
-	private TrainMovement getTrain () {
-		foreach (Transform child in transform) {
-			if (child.tag == "via" && child.GetComponent<Railway>().getTrain() != null)
-				return child.GetComponent<Railway>().getTrain();
-		}
-		return null;
+	private bool hayTren () {
+		foreach (Transform child in transform)
+			if (child.tag == "via" && child.GetComponent<Railway>().getTrain() != null) return true;
+		return false;
 	}
 
 	public virtual void OnMouseUp () {
@@ -30,7 +28,7 @@ public class Bank : MonoBehaviour {
 	}
 
 	public virtual void DoOnMouseUp () {
-		if (!pagado && getTrain() != null) {
+		if (!pagado && hayTren()) {
 			pagado = true;
 			WorldUpdater.num_clicks++;
 			LevelSelection.coins_manager.AwardPoints(coins);

@@ -24,8 +24,8 @@ public class GlobalData {
 	public static string OBBName2 = "main.3.com.uplay.traincrisis.obb";
 	public static string OBBName3 = "main.4.com.uplay.traincrisis.obb";
 
-	// the game's server: env var TRAINGAME_SERVER (base URL), else the local default
-	private static string ServerBase { get { return Environment.GetEnvironmentVariable("TRAINGAME_SERVER") ?? "http://127.0.0.1:8085/"; } }
+	// the game's server: its base URL from the env var TRAINGAME_SERVER (unset: no server answers)
+	private static string ServerBase { get { return Environment.GetEnvironmentVariable("TRAINGAME_SERVER"); } }
 	public static string ServerDateURL { get { return ServerBase + "time"; } }
 	public static string RankURL { get { return ServerBase + "rank"; } }
 }

@@ -1218,13 +1218,6 @@ public partial class MainMenu : MonoBehaviour {
 		mERA_State = 1;
 	}
 	
-	public static string formatNumber(string num)
-	{
-		for (int i = num.Length-3; i > 0; i -= 3)
-			num = num.Insert(i, mile_separator);
-		return num;
-	}
-
 	public void showCoins()
 	{
 		bool show_feature = true;
