@@ -22,19 +22,31 @@ public static partial class Scenes
 		Payments();
 	}
 
-	static GameObject Child(GameObject parent, string name, Vector3 position)
+	// an object at position (world), under parent if any
+	public static GameObject Child(GameObject parent, string name, Vector3 position, string tag = null)
 	{
 		GameObject g = new GameObject(name);
-		g.transform.parent = parent.transform;
+		g.transform.parent = parent?.transform;
 		g.transform.position = position;
+		if (tag != null) g.tag = tag;
 		return g;
 	}
 
-	// a straight rail piece centred on (x, z), along x (angleY 0) or z (90); a braking one is a station of its colour
-	public static Railway_1x1 Rail(float x, float z, float angleY, bool braking, int color)
+	// the plane a clickable piece lights up
+	public static HighlightPlane Highlight(GameObject parent)
+	{
+		GameObject p = Child(parent, "hilight_plane", parent.transform.position);
+		p.AddComponent<Renderer>();
+		HighlightPlane h = p.AddComponent<HighlightPlane>();
+		h.click_clip = (AudioClip)Resources.Load("Audio/click");
+		return h;
+	}
+
+	// a straight rail piece centred on (x, y, z), along x (angleY 0) or z (90); a braking one is a station of its colour
+	public static Railway_1x1 Rail(float x, float z, float angleY, bool braking, int color, float y = 0)
 	{
 		GameObject g = new GameObject(braking ? "Railway_station" : "Railway_1x1");
-		g.transform.position = new Vector3(x, 0, z);
+		g.transform.position = new Vector3(x, y, z);
 		g.transform.rotation = Quaternion.Euler(0, angleY, 0);
 		Railway_1x1 rail = g.AddComponent<Railway_1x1>();
 		rail.frenando = braking;
@@ -51,9 +63,7 @@ public static partial class Scenes
 		root.transform.position = pos;
 		root.transform.rotation = Quaternion.Euler(0, angleY, 0);
 		root.AddComponent<BoxCollider>().size = new Vector3(10, 1, 10);
-		GameObject plane = Child(root, "hilight_plane", pos);
-		plane.AddComponent<Renderer>();
-		plane.AddComponent<HighlightPlane>().click_clip = (AudioClip)Resources.Load("Audio/click");
+		Highlight(root);
 		Child(root, "lever", pos).AddComponent<Animation>();
 		GameObject anim = Child(root, "bifurc", pos);
 		anim.AddComponent<Animation>();
@@ -66,27 +76,28 @@ public static partial class Scenes
 
 	// a locomotive centred on (x, z), heading angleY (270: towards -x); turned as TrainMovement turns it (standing
 	// up: its local -y is ahead), wheels 4 units apart
-	public static TrainMovement Locomotive(string name, float x, float z, float angleY, int color)
+	public static TrainMovement Locomotive(string name, float x, float z, float angleY, int color) =>
+		Locomotive<TrainMovement, TrainWheelsMove>(name, x, z, angleY, color, new Vector3(2.5f, 6, 3), 2);
+
+	// the same with movement script T (a car's too) on wheels W, its box of that size, its wheels that far from its centre
+	public static T Locomotive<T, W>(string name, float x, float z, float angleY, int color, Vector3 size, float wheel) where T : TrainMovement where W : TrainWheelsMove
 	{
 		Vector3 pos = new Vector3(x, 4.4f, z);
-		GameObject g = new GameObject(name);
-		g.tag = "Player";
-		g.transform.position = pos;
+		GameObject g = Child(null, name, pos, "Player");
 		g.transform.rotation = Quaternion.Euler(0, angleY, 0) * Quaternion.Euler(270, 0, 0);
 		g.AddComponent<AudioSource>();
 		g.AddComponent<Renderer>();
-		g.AddComponent<BoxCollider>().size = new Vector3(2.5f, 6, 3);
-		TrainMovement train = g.AddComponent<TrainMovement>();	// brings its Rigidbody
+		g.AddComponent<BoxCollider>().size = size;
+		T train = g.AddComponent<T>();	// brings its Rigidbody
 		g.rigidbody.useGravity = false;	// until it derails
 		train.color = color;
 		train.maxSpeed = 4;
 		for (int i = 0; i < 2; i++)
 		{
-			GameObject w = Child(g, i == 0 ? "TrainPointDel" : "TrainPointTras", pos);
-			w.transform.localPosition = new Vector3(0, i == 0 ? -2 : 2, 0);
-			w.tag = "trainpoint";
+			GameObject w = Child(g, i == 0 ? "TrainPointDel" : "TrainPointTras", pos, "trainpoint");
+			w.transform.localPosition = new Vector3(0, i == 0 ? -wheel : wheel, 0);
 			w.AddComponent<BoxCollider>().isTrigger = true;
-			w.AddComponent<TrainWheelsMove>().tipo_rueda = i;
+			w.AddComponent<W>().tipo_rueda = i;
 		}
 		foreach (string n in new string[] { "contact_shadow", "flag", "explosion", "fum", "explode_plane", "fireworks" })
 			Child(g, n, pos);

@@ -61,9 +61,31 @@ public static class Game
 	// clicks the (first) button drawn with that texture and runs a few frames
 	public static void Click(string texture, int index = 0)
 	{
-		Drawn b = Buttons(texture).ElementAtOrDefault(index);
-		Assert.True(b != null, "no button " + texture + " on screen:\n" + string.Join("\n", Engine.Drawn));
-		Engine.Click(b.Rect.x + b.Rect.width / 2, b.Rect.y + b.Rect.height / 2);
+		Click(Buttons(texture).ElementAtOrDefault(index), texture);
 		Engine.Run(0.1f);
 	}
+
+	// clicks the button labelled text, seen by the next frame
+	public static void Press(string text)
+	{
+		Click(Engine.Drawn.FirstOrDefault(d => d.Kind == "Button" && d.Text == text), text);
+		Engine.Frame();
+	}
+
+	static void Click(Drawn b, string name)
+	{
+		Assert.True(b != null, "no button " + name + " on screen:\n" + string.Join("\n", Engine.Drawn));
+		Engine.Click(b.Rect.x + b.Rect.width / 2, b.Rect.y + b.Rect.height / 2);
+	}
+
+	// frames until done, asserted within max seconds
+	public static void Until(Func<bool> done, float max = 40)
+	{
+		for (float t = 0; t < max && !done(); t += Engine.FrameTime) Engine.Frame();
+		Assert.True(done(), "not reached in " + max + " s:\n" + string.Join("\n", Engine.Log));
+	}
+
+	public static bool Played(string name) => Engine.Played.Contains(name);
+	public static int Count(string sound) => Engine.Played.Count(p => p == sound);
+	public static void NoExceptions() => Assert.Empty(Engine.Log.Where(l => l.Contains("Exception")));
 }

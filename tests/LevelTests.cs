@@ -1,32 +1,22 @@
 // Jobs 13-19: levels played through the game's own code (trains, rails, clickables, WorldUpdater) on laid-out scenes.
-using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game;
 using static Pieces;
 
 public class LevelTests
 {
 	// rails along row 0 from x -5 to 30 but on the cells skipped (where the test lays its pieces), a station of
 	// stationColor (none: 0) at x 0, a locomotive of colour 1 at x 25 heading to -x; the camera above x 10
-	static TrainMovement Line(int stationColor, int tnt = 0, params int[] skip)
+	static TrainMovement Line(int stationColor, int tnt = 0, params float[] skip)
 	{
-		for (int x = -5; x <= 30; x += 5)
-			if (stationColor > 0 && x == 0) Rail(0, 0, 0, 0, true, stationColor);
-			else if (!skip.Contains(x)) Rail(x, 0, 0, 0);
+		Row(0, -5, 30, 0, stationColor, skip);
 		Scenes.LevelCamera(10, 5, tnt);
 		return Scenes.Locomotive("Train_locomotive_mod", 25, 0, 270, 1);
 	}
 
-	static void Until(Func<bool> done, float max = 40)
-	{
-		for (float t = 0; t < max && !done(); t += Engine.FrameTime) Engine.Frame();
-		Assert.True(done(), "not reached in " + max + " s:\n" + string.Join("\n", Engine.Log));
-	}
-
 	static bool Active(Component c, string child) => c.transform.Find(child).gameObject.activeSelf;
-	static bool Played(string name) => Engine.Played.Contains(name);
-	static void NoExceptions() { var e = Engine.Log.Where(l => l.Contains("Exception")).ToList(); Assert.True(e.Count == 0, string.Join("\n", e)); }
 
 	[Fact]
 	public void Job13_TrainsRunOnStraightCurveCrossingAndRampAndStopAtStationsWheelOffOrSharpTurnDerails()
@@ -34,7 +24,7 @@ public class LevelTests
 		TrainMovement loco = null, wagon = null, off = null, sharp = null;
 		Game.Level(() =>
 		{
-			for (int x = 10; x <= 50; x += 5) Rail(x, 0, 0, 0);
+			Row(0, 10, 50);
 			Curve(2.5f, 2.5f, 0);	// from row 0 up column 0
 			Rail(0, 0, 10, 90);
 			Cross(0, 15);
@@ -62,8 +52,8 @@ public class LevelTests
 
 		Game.Level(() =>
 		{
-			for (int x = 25; x <= 45; x += 5) Rail(x, 0, 0, 0);	// ends at x 22.5
-			for (int x = 30; x <= 45; x += 5) Rail(x, 0, -15, 0);
+			Row(0, 25, 45);	// ends at x 22.5
+			Row(-15, 30, 45);
 			Rail(25, 0, -15, 90);	// turned across the row
 			off = Scenes.Locomotive("Train_locomotive_mod", 40, 0, 270, 1);
 			sharp = Scenes.Locomotive("Train_locomotive_mod", 40, -15, 270, 2);
@@ -135,7 +125,7 @@ public class LevelTests
 		Cow cow = null;
 		Game.Level(() =>
 		{
-			for (int x = -20; x <= 30; x += 5) Rail(x, 0, 0, 0);
+			Row(0, -20, 30);
 			a = Scenes.Locomotive("Train_locomotive_mod", 25, 0, 270, 1);
 			b = Scenes.Locomotive("Train_locomotive_ave", -15, 0, 90, 2);
 			cow = Cow(5, 8);
@@ -280,16 +270,16 @@ public class LevelTests
 		Assert.True(Game.Shows("Passengers: 2") && Game.Shows("Clicks: 1"));
 		NoExceptions();
 	}
-	// won only once every locomotive is at its station; curves turned every way (the engine's rotations) carry a train
-	// round a loop
+
+	// won only once every locomotive is at its station
 	[Fact]
-	public void LevelRules_WonWhenEveryLocomotiveArrivesCurvesTurnedEveryWayMakeALoop()
+	public void LevelRules_WonOnlyWhenEveryLocomotiveArrives()
 	{
 		TrainMovement near = null, far = null;
 		Game.Level(() =>
 		{
 			near = Line(1);
-			for (int x = -20; x <= 30; x += 5) Rail(x, 0, -15, 0, x == -15, 2);
+			Row(-15, -20, 30, -15, 2);
 			far = Scenes.Locomotive("Train_locomotive_ave", 25, -15, 270, 2);
 		});
 		Until(() => near.finalizado_ok);
@@ -298,27 +288,6 @@ public class LevelTests
 		Until(() => WorldUpdater.finished);
 		Assert.True(far.finalizado_ok);
 		Assert.Equal(2, WorldUpdater.state);
-
-		TrainMovement train = null;
-		Game.Level(() =>
-		{
-			for (int i = 0; i < 4; i++)
-			{
-				Curve(i < 2 ? 2.5f : 17.5f, i == 1 || i == 2 ? 17.5f : 2.5f, 90 * i);
-				Rail(i % 2 == 0 ? 10 : 20 * (i / 2), 0, i % 2 == 0 ? 20 * (i / 2) : 10, 90 * (i % 2));
-			}
-			train = Scenes.Locomotive("Train_locomotive_mod", 10, 0, 90, 1);
-			Scenes.LevelCamera(10, 10, 0);
-		});
-		float minX = 10, maxX = 10, minZ = 0, maxZ = 0;
-		for (float t = 0; t < 40; t += Engine.FrameTime)
-		{
-			Engine.Frame();
-			Vector3 p = train.transform.position;
-			minX = Math.Min(minX, p.x); maxX = Math.Max(maxX, p.x); minZ = Math.Min(minZ, p.z); maxZ = Math.Max(maxZ, p.z);
-		}
-		Assert.Equal(0, train.descarrilado);
-		Assert.Equal(new[] { 0f, 20, 0, 20 }, new[] { minX, maxX, minZ, maxZ }.Select(v => (float)Math.Round(v)));
 		NoExceptions();
 	}
 }

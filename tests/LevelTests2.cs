@@ -1,28 +1,15 @@
 // Jobs 20-26 played through the game's code: speed-up pads, portals, cars/barriers/banks, tutorials, the solution
-// recorder, the level editor, swipe jump, sounds and texture effects. Pieces neither example/Level.cs nor
-// tests/LevelPieces.cs builds are at the bottom, laid out as a scene file holds them.
-using System;
+// recorder, the level editor, swipe jump, sounds and texture effects.
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game;
 using static Pieces;
-using static Pieces2;
 
 public class LevelTests2
 {
-	static void Until(Func<bool> done, float max = 15)
-	{
-		for (int i = 0; i < max / Engine.FrameTime && !done(); i++) Engine.Frame();
-		Assert.True(done(), "not reached in " + max + " s; log:\n" + string.Join("\n", Engine.Log));
-	}
-
-	// no script threw
-	static void Clean() => Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Exception"));
-
-	static int Count(string sound) => Engine.Played.Count(p => p == sound);
 	static int Arrows => Engine.Drawn.Count(d => d.Kind == "Texture" && d.Texture == "flecha");
-	static void Row(float z, float from, float to) { for (float x = from; x <= to; x += 5) Scenes.Rail(x, z, 0, false, 0); }
 
 	[Fact]
 	public void SpeedupPadSpeedsTheTrainOnItAndRefusesWithoutOne()
@@ -32,14 +19,14 @@ public class LevelTests2
 		{
 			Row(0, -40, 0);
 			Row(0, 20, 35);
-			Pad(10, 0, Scenes.Rail(5, 0, 0, false, 0), Scenes.Rail(10, 0, 0, false, 0), Scenes.Rail(15, 0, 0, false, 0));
+			Pad(10, 0, Rail(5, 0, 0, 0), Rail(10, 0, 0, 0), Rail(15, 0, 0, 0));
 			train = Scenes.Locomotive("Train_locomotive_a", 30, 0, 270, 1);
 			Scenes.LevelCamera(10, 0, 0);
 		});
 		Tap(new Vector3(10, 0, 3));
 		Assert.Equal(1, Count("error"));
 		Assert.Equal(0, WorldUpdater.num_clicks);
-		Until(() => train.transform.position.x < 17);
+		Until(() => train.transform.position.x < 17, 15);
 		Tap(new Vector3(10, 0, 3));
 		Assert.Equal(1, WorldUpdater.num_clicks);
 		Assert.Equal(1, Count("click"));
@@ -47,7 +34,7 @@ public class LevelTests2
 		Until(() => train.transform.position.x < 0, 1);	// off the pad: back to its own speed, still on the rails
 		Assert.Equal(train.maxSpeed, train.vel_act);
 		Assert.Equal(0, train.descarrilado);
-		Clean();
+		NoExceptions();
 	}
 
 	[Fact]
@@ -64,14 +51,14 @@ public class LevelTests2
 			train = Scenes.Locomotive("Train_locomotive_a", 30, 0, 270, 1);
 			Scenes.LevelCamera(0, 15, 0);
 		});
-		Until(() => train.transform.position.z > 25);
+		Until(() => train.transform.position.z > 25, 15);
 		Vector3 p = train.transform.position;
 		Assert.InRange(p.x, 10, 14);
 		Run(2);
 		Assert.Equal(0, train.descarrilado);
 		Assert.Equal(30, train.transform.position.z, 1);
 		Assert.True(train.transform.position.x < p.x - 4, "goes on from the twin: " + train.transform.position);
-		Clean();
+		NoExceptions();
 	}
 
 	[Fact]
@@ -117,7 +104,7 @@ public class LevelTests2
 		Assert.InRange(a.transform.position.x, 0, ax - 1);
 		Assert.Equal(3, WorldUpdater.num_clicks);
 		Assert.Equal(0, a.descarrilado + b.descarrilado);
-		Clean();
+		NoExceptions();
 	}
 
 	[Fact]
@@ -144,7 +131,7 @@ public class LevelTests2
 		Assert.Equal(1, Arrows);	// the alert's arrow stays its 4 s
 		Run(4);
 		Assert.Equal(0, Arrows);
-		Clean();
+		NoExceptions();
 	}
 
 	[Fact]
@@ -169,7 +156,7 @@ public class LevelTests2
 			Assert.Equal(1, WorldUpdater.num_clicks);
 		}
 		finally { if (File.Exists(file)) File.Delete(file); }
-		Clean();
+		NoExceptions();
 	}
 
 	[Fact]
@@ -191,7 +178,7 @@ public class LevelTests2
 		Press("rotate-");
 		Press("rotate-");
 		Assert.True(Vector3.Distance((piece.transform.rotation * Vector3.right), new Vector3(0, 0, 1)) < 1e-3f, "turned back and -90: " + piece.transform.rotation.eulerAngles);
-		Clean();
+		NoExceptions();
 	}
 
 	[Fact]
@@ -217,7 +204,7 @@ public class LevelTests2
 			anim.typeTextureNames = new[] { "_MainTex" };
 			ind = Textured<Speedup_indicator>(out var si);
 			si.textures = new Texture[] { Tex("Buttons/star"), Tex("Buttons/next") };
-			high = Plane(Obj("Trainstation", Vector3.zero));
+			high = Scenes.Highlight(Scenes.Child(null, "Trainstation", Vector3.zero));
 			Scenes.LevelCamera(10, 0, 0);
 		});
 		// sounds: the start, then the horn when the locomotive reaches its trigger
@@ -245,177 +232,17 @@ public class LevelTests2
 		high.blink();
 		var tints = Enumerable.Range(0, 25).Select(i => { Engine.Frame(); return high.renderer.material.GetColor("_TintColor"); }).Distinct().Count();
 		Assert.Equal(2, tints);
-		Clean();
-	}
-
-	static void Press(string text)
-	{
-		Drawn b = Engine.Drawn.FirstOrDefault(d => d.Kind == "Button" && d.Text == text);
-		Assert.True(b != null, "no button " + text);
-		Engine.Click(b.Rect.x + b.Rect.width / 2, b.Rect.y + b.Rect.height / 2);
-		Engine.Frame();
+		NoExceptions();
 	}
 
 	static Texture2D Tex(string path) => (Texture2D)Resources.Load(path);
 
 	static Renderer Textured<T>(out T script) where T : MonoBehaviour
 	{
-		GameObject g = Obj(typeof(T).Name, new Vector3(-30, 0, -20));
+		GameObject g = Scenes.Child(null, typeof(T).Name, new Vector3(-30, 0, -20));
 		Renderer r = g.AddComponent<Renderer>();
 		r.material.mainTexture = Tex("Buttons/star");
 		script = g.AddComponent<T>();
 		return r;
-	}
-
-	static void Run(float s) => Engine.Run(s);
-}
-
-// pieces for jobs 20-26
-public static class Pieces2
-{
-	public static GameObject Obj(string name, Vector3 pos, GameObject parent = null, string tag = null)
-	{
-		GameObject g = new GameObject(name);
-		if (parent != null) g.transform.parent = parent.transform;
-		g.transform.position = pos;
-		if (tag != null) g.tag = tag;
-		return g;
-	}
-
-	public static HighlightPlane Plane(GameObject parent)
-	{
-		GameObject p = Obj("hilight_plane", parent.transform.position, parent);
-		p.AddComponent<Renderer>();
-		HighlightPlane h = p.AddComponent<HighlightPlane>();
-		h.click_clip = (AudioClip)Resources.Load("Audio/click");
-		return h;
-	}
-
-	static BoxCollider Box(GameObject g, Vector3 center, Vector3 size, bool trigger)
-	{
-		BoxCollider b = g.AddComponent<BoxCollider>();
-		b.center = center;
-		b.size = size;
-		b.isTrigger = trigger;
-		return b;
-	}
-
-	public static GameObject Trigger(string name, Vector3 pos, GameObject parent = null)
-	{
-		GameObject g = Obj(name, pos, parent);
-		Box(g, Vector3.zero, new Vector3(1, 10, 1), true);
-		return g;
-	}
-
-	// a speed-up pad over three cells along x centred on (x, z), accelerating on its rails
-	public static Speedup Pad(float x, float z, params Railway_1x1[] vias)
-	{
-		GameObject g = Obj("Speedup", new Vector3(x, 0, z));
-		Box(g, new Vector3(0, 4, 0), new Vector3(15, 8, 8), true);
-		Speedup s = g.AddComponent<Speedup>();
-		s.vias = vias;
-		s.high = Plane(g);
-		return s;
-	}
-
-	public static Portal Portal(float x, float z, float angleY)
-	{
-		GameObject g = Obj("Portal", new Vector3(x, 0, z));
-		g.transform.rotation = Quaternion.Euler(0, angleY, 0);
-		Box(g, new Vector3(0, 4, 0), new Vector3(1, 8, 4), true);
-		return g.AddComponent<Portal>();
-	}
-
-	// a straight road of 2 x 2 cells centred on (x, z): its centre line lies on a cell boundary
-	public static Road_01 Road(float x, float z, float angleY)
-	{
-		GameObject g = Obj("Road_01", new Vector3(x, 0, z));
-		g.transform.rotation = Quaternion.Euler(0, angleY, 0);
-		return g.AddComponent<Road_01>();
-	}
-
-	// a car built as a locomotive (standing up, local -y ahead), its bumper 3 units ahead
-	public static CarMovement Car(float x, float z, float angleY)
-	{
-		Vector3 pos = new Vector3(x, 4.4f, z);
-		GameObject g = Obj("Car", pos, null, "car");
-		g.transform.rotation = Quaternion.Euler(0, angleY, 0) * Quaternion.Euler(270, 0, 0);
-		g.AddComponent<AudioSource>();
-		g.AddComponent<Renderer>();
-		Box(g, Vector3.zero, new Vector3(2, 4, 2), false);
-		CarMovement car = g.AddComponent<CarMovement>();
-		g.rigidbody.useGravity = false;
-		car.maxSpeed = 4;
-		for (int i = 0; i < 2; i++)
-		{
-			GameObject w = Obj(i == 0 ? "TrainPointDel" : "TrainPointTras", pos, g, "trainpoint");
-			w.transform.localPosition = new Vector3(0, i == 0 ? -1.5f : 1.5f, 0);
-			w.AddComponent<CarWheelsMove>().tipo_rueda = i;
-		}
-		GameObject bumper = Obj("parachoques", pos, g);
-		bumper.transform.localPosition = new Vector3(0, -3, 0);
-		Box(bumper, Vector3.zero, Vector3.one * 1.5f, true);
-		bumper.AddComponent<Parachoques>();
-		foreach (string n in new[] { "contact_shadow", "flag", "explosion", "fum", "explode_plane", "fireworks" }) Obj(n, pos, g);
-		Obj("burned_floor", new Vector3(x, 0, z), g);
-		return car;
-	}
-
-	public static Barrier Barrier(float x, float z, bool closed, params Road_01[] roads)
-	{
-		GameObject g = Obj("Barrier", new Vector3(x, 0, z));
-		Box(g, Vector3.zero, new Vector3(4, 2, 4), false);
-		Plane(g);
-		Barrier b = g.AddComponent<Barrier>();
-		b.vias = roads;
-		b.cerrada = closed;
-		return b;
-	}
-
-	// a bank on three rails along x centred on (x, z); its building (the clickable box) beside them at z + 5
-	public static Bank Bank(float x, float z, int coins)
-	{
-		GameObject g = Obj("Bank", new Vector3(x, 0, z));
-		Box(g, new Vector3(0, 1, 5), new Vector3(15, 2, 5), false);
-		for (int i = -1; i <= 1; i++) Rail(x + 5 * i, 0, z, 0, false, 0, g);
-		Plane(g);
-		Obj("CoinsAnim", g.transform.position, g).AddComponent<CoinsAnim>();
-		Bank b = g.AddComponent<Bank>();
-		b.coins = coins;
-		return b;
-	}
-
-	// a tutorial alert: an arrow in the screen's middle and its text, after delay seconds
-	public static TutorialFlechaAlerta Tutorial(int delay, string text)
-	{
-		GameObject g = Obj("Tutorial", Vector3.zero);
-		g.AddComponent<Tutorial>();
-		g.AddComponent<PictureTeacher>();
-		TutorialFlechaAlerta t = g.AddComponent<TutorialFlechaAlerta>();
-		t.showFlecha = true;
-		t.delayFlecha = delay;
-		t.flecha_tex = (Texture)Resources.Load("Textures/flecha");
-		t.position_x = t.position_y = 0.5f;
-		t.flecha_anchor = TextAnchor.LowerCenter;
-		t.alert_text = text;
-		return t;
-	}
-
-	// the editor's scene: its camera, a rail prefab (kept aside) with its button, the highlight
-	public static void EditorScene()
-	{
-		GameObject cam = Obj("Main Camera", new Vector3(0, 60, 0), null, "MainCamera");
-		cam.AddComponent<Camera>().scale = 20;
-		Editor ed = cam.AddComponent<Editor>();
-		GameObject rail = Obj("Railway_1x1", new Vector3(500, 0, 500), null, "via");
-		rail.transform.rotation = Quaternion.Euler(270, 0, 0);
-		Box(rail, Vector3.zero, new Vector3(5, 5, 0.5f), false);
-		rail.AddComponent<Railway_1x1>();
-		rail.AddComponent<ViaChecker>();
-		ed.vias = new[] { rail };
-		ed.vias_tex = new[] { (Texture)Resources.Load("Textures/flecha") };
-		ed.decoration = new GameObject[0];
-		ed.trains = new GameObject[0];
-		ed.highlight = Obj("highlight", Vector3.zero);
 	}
 }
