@@ -15,7 +15,6 @@ namespace Boo.Lang.Runtime
 		// Boo's + with a string operand: string concatenation.
 		public static string op_Addition(string lhs, string rhs) { return lhs + rhs; }
 		public static string op_Addition(string lhs, object rhs) { return lhs + rhs; }
-		public static string op_Addition(object lhs, string rhs) { return lhs + rhs; }
 
 		public static object Coerce(object value, Type toType)
 		{

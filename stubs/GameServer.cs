@@ -20,16 +20,13 @@ namespace Stubs
 		static readonly List<Player> players = new List<Player>();
 		static readonly JsonSerializerOptions json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
-		// Starts the server (port 0: a free one) and returns its base URL.
-		public static string Start(int port = 0)
+		// Starts the server on a free port and returns its base URL.
+		public static string Start()
 		{
-			if (port == 0)
-			{
-				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-				probe.Start();
-				port = ((IPEndPoint)probe.LocalEndpoint).Port;
-				probe.Stop();
-			}
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
 			string url = "http://127.0.0.1:" + port + "/";
 			listener = new HttpListener();
 			listener.Prefixes.Add(url);

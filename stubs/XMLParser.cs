@@ -1,10 +1,8 @@
 // Stand-in for the XMLParser UnityScript plugin (XMLParser, XMLNode), parsing with System.Xml.
 using System.Collections;
-using System.Text;
 using System.Xml;
 
-// A parsed node: "@attr" -> attribute value (string); child element name -> UnityScript.Lang.Array of XMLNode;
-// "_text" -> the element's text (when it has any).
+// A parsed node: "@attr" -> attribute value (string); child element name -> UnityScript.Lang.Array of XMLNode.
 public class XMLNode : Hashtable { }
 
 public class XMLParser
@@ -23,13 +21,8 @@ public class XMLParser
 	{
 		XMLNode node = new XMLNode();
 		foreach (XmlAttribute a in e.Attributes) node["@" + a.Name] = a.Value;
-		StringBuilder text = new StringBuilder();
 		foreach (XmlNode c in e.ChildNodes)
-		{
 			if (c is XmlElement ce) AddChild(node, ce);
-			else if (c is XmlText || c is XmlCDataSection) text.Append(c.Value);
-		}
-		if (text.Length > 0) node["_text"] = text.ToString();
 		UnityScript.Lang.Array list = parent[e.Name] as UnityScript.Lang.Array;
 		if (list == null) parent[e.Name] = list = new UnityScript.Lang.Array();
 		list.Add(node);

@@ -46,9 +46,8 @@ public class iTween : MonoBehaviour
 		{
 			case "easeOutQuad": return t => t * (2f - t);
 			case "easeOutCubic": return t => (t - 1f) * (t - 1f) * (t - 1f) + 1f;
-			case "easeOutExpo": return t => 1f - MathF.Pow(2f, -10f * t); // iTween's default
 			case "easeOutElastic": return t => t <= 0f ? 0f : t >= 1f ? 1f : MathF.Pow(2f, -10f * t) * MathF.Sin((t - 0.075f) * 2f * MathF.PI / 0.3f) + 1f;
-			default: return t => t;
+			default: return t => 1f - MathF.Pow(2f, -10f * t); // easeOutExpo, iTween's default
 		}
 	}
 
@@ -85,7 +84,6 @@ public class iTween : MonoBehaviour
 			case "value": fromF = Convert.ToSingle(args["from"]); toF = Convert.ToSingle(args["to"]); break;
 			case "move":
 				fromV = toV = transform.position;
-				if (args.Contains("position")) toV = (Vector3)args["position"];
 				if (args.Contains("x")) toV.x = Convert.ToSingle(args["x"]);
 				if (args.Contains("y")) toV.y = Convert.ToSingle(args["y"]);
 				if (args.Contains("z")) toV.z = Convert.ToSingle(args["z"]);
@@ -126,10 +124,7 @@ public class iTween : MonoBehaviour
 
 	void CallBack(string kind, object value)
 	{
-		if (!args.Contains(kind)) return;
-		GameObject target = args[kind + "target"] as GameObject ?? gameObject;
-		object param = args.Contains(kind + "params") ? args[kind + "params"] : value;
-		target.SendMessage((string)args[kind], param, SendMessageOptions.DontRequireReceiver);
+		if (args.Contains(kind)) SendMessage((string)args[kind], value, SendMessageOptions.DontRequireReceiver);
 	}
 
 	// The Catmull-Rom curve through the points, with a control point extrapolated at each end.

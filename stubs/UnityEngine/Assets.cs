@@ -32,17 +32,15 @@ namespace UnityEngine
 		public TextAsset() { }
 		internal TextAsset(byte[] data) { this.data = data; }
 		public string text => Encoding.UTF8.GetString(data);
-		public byte[] bytes => data;
 		public override string ToString() => text;
 	}
 
 	public static class Resources
 	{
 		static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-		static readonly string[] exts = { ".png", ".jpg", ".jpeg", ".wav", ".ogg", ".txt", ".xml", ".json", ".ttf" };
+		static readonly string[] exts = { ".png", ".wav", ".txt", ".xml", ".ttf" };
 
 		public static Object Load(string path) => Load(path, typeof(Object));
-		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 		public static Object Load(string path, Type type)
 		{
 			string dir = Dir(Path.GetDirectoryName(path.Replace('\\', '/')) ?? "");
@@ -77,12 +75,12 @@ namespace UnityEngine
 		static Object Asset(string file)
 		{
 			string ext = Path.GetExtension(file).ToLowerInvariant();
-			if (ext == ".txt" || ext == ".xml" || ext == ".json") // read afresh: the game writes solutions here
+			if (ext == ".txt" || ext == ".xml") // read afresh: the game writes solutions here
 				return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
 			lock (cache)
 			{
 				if (cache.TryGetValue(file, out var a)) return a;
-				if (ext == ".wav" || ext == ".ogg") a = new AudioClip();
+				if (ext == ".wav") a = new AudioClip();
 				else if (ext == ".ttf") a = new Font();
 				else
 				{
@@ -94,24 +92,12 @@ namespace UnityEngine
 			}
 		}
 
-		// width and height from a PNG's IHDR or a JPEG's SOF marker
+		// width and height from a PNG's IHDR
 		static (int, int) ImageSize(byte[] b)
 		{
 			int Be16(int i) => b[i] << 8 | b[i + 1];
 			if (b.Length >= 24 && b[0] == 0x89 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G')
 				return (Be16(16) << 16 | Be16(18), Be16(20) << 16 | Be16(22));
-			if (b.Length > 4 && b[0] == 0xFF && b[1] == 0xD8)
-			{
-				int i = 2;
-				while (i + 9 < b.Length)
-				{
-					if (b[i] != 0xFF) { i++; continue; }
-					int m = b[i + 1];
-					if (m >= 0xC0 && m <= 0xCF && m != 0xC4 && m != 0xC8 && m != 0xCC) return (Be16(i + 7), Be16(i + 5));
-					if (m == 0xD8 || m == 0x01 || (m >= 0xD0 && m <= 0xD7) || m == 0xFF) { i += m == 0xFF ? 1 : 2; continue; }
-					i += 2 + Be16(i + 2);
-				}
-			}
 			return (0, 0);
 		}
 	}
@@ -141,10 +127,9 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		Material[] mats = { new Material() };
-		public Material material { get => mats[0]; set => mats[0] = value; }
-		public Material[] materials { get => mats; set => mats = value; }
+		public Material material => mats[0];
+		public Material[] materials => mats;
 		internal override void AfterClone() { mats = mats.Select(m => m != null ? new Material(m) : null).ToArray(); }
 	}
 
@@ -187,7 +172,6 @@ namespace UnityEngine
 			}
 		}
 		public bool isPlaying => false;
-		public bool Play() => states.Count > 0 && Play(states[0].name);
 		public bool Play(string name)
 		{
 			var s = this[name];
@@ -225,7 +209,6 @@ namespace UnityEngine
 					if (p.Length != 3) continue;
 					string k = Unescape(p[0]), v = Unescape(p[2]);
 					if (p[1] == "i" && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i)) prefs[k] = i;
-					else if (p[1] == "f" && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) prefs[k] = f;
 					else if (p[1] == "s") prefs[k] = v;
 				}
 			}
@@ -234,8 +217,7 @@ namespace UnityEngine
 		{
 			lock (typeof(PlayerPrefs))
 			{
-				var lines = D.Select(kv => Escape(kv.Key) + "\t" + (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t"
-					+ Escape(kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(kv.Value, CultureInfo.InvariantCulture)));
+				var lines = D.Select(kv => Escape(kv.Key) + "\t" + (kv.Value is int ? "i" : "s") + "\t" + Escape(Convert.ToString(kv.Value, CultureInfo.InvariantCulture)));
 				string dir = Path.GetDirectoryName(Path.GetFullPath(loadedFrom));
 				Directory.CreateDirectory(dir);
 				File.WriteAllLines(loadedFrom, lines);
@@ -255,14 +237,9 @@ namespace UnityEngine
 		}
 
 		public static int GetInt(string key, int defaultValue = 0) => D.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0) => D.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => D.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
 		public static void SetInt(string key, int value) { D[key] = value; Write(); }
-		public static void SetFloat(string key, float value) { D[key] = value; Write(); }
 		public static void SetString(string key, string value) { D[key] = value ?? ""; Write(); }
-		public static bool HasKey(string key) => D.ContainsKey(key);
-		public static void DeleteKey(string key) { if (D.Remove(key)) Write(); }
-		public static void DeleteAll() { D.Clear(); Write(); }
 		public static void Save() => Write();
 	}
 
@@ -277,11 +254,10 @@ namespace UnityEngine
 	public class AssetBundle : Object
 	{
 		public byte[] bytes;
-		public void Unload(bool unloadAllLoadedObjects) { }
 	}
 
 	// a real request (http/https through HttpClient, file:// from disk), started at once
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		readonly Task task;
@@ -292,7 +268,6 @@ namespace UnityEngine
 
 		public WWW(string url) : this(url, null, false) { }
 		public WWW(string url, WWWForm form) : this(url, form.data, true) { }
-		public WWW(string url, byte[] postData) : this(url, postData, true) { }
 		WWW(string url, byte[] post, bool isPost)
 		{
 			this.url = url;
@@ -327,7 +302,6 @@ namespace UnityEngine
 		public byte[] bytes => isDone && data != null ? data : new byte[0];
 		public string text => Encoding.UTF8.GetString(bytes);
 		public AssetBundle assetBundle => bundle ?? (isDone && failure == null ? bundle = new AssetBundle { bytes = data, name = Path.GetFileNameWithoutExtension(url) } : null);
-		public void Dispose() { }
 	}
 
 	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
@@ -337,13 +311,10 @@ namespace UnityEngine
 		public static RuntimePlatform platform => RuntimePlatform.Android;
 		public static string loadedLevelName => Engine.loadedLevelName;
 		public static void LoadLevel(string name) => Engine.pendingLevel = name;
-		public static void LoadLevel(int index) => Engine.LoadLevel(index);
 		public static void Quit() => Engine.QuitRequested = true;
 		public static void OpenURL(string url) => Engine.Note("OpenURL: " + url);
-		public static bool isPlaying => true;
 		public static int targetFrameRate = -1;
-		public static string persistentDataPath { get { string d = Path.GetFullPath("persistent"); Directory.CreateDirectory(d); return d; } }
-		public static string dataPath => AppContext.BaseDirectory;
+		public static string dataPath => Path.GetDirectoryName(Path.GetFullPath(Engine.ResourcesRoot));
 	}
 
 	public static class AndroidJNI
@@ -361,7 +332,7 @@ namespace UnityEngine
 	{
 		public static float time => (float)(Engine.inFixed ? Engine.fixedTime : Engine.time);
 		public static float deltaTime => Engine.deltaTime;
-		public static float fixedDeltaTime { get => Engine.fixedDeltaTime; set => Engine.fixedDeltaTime = value; }
+		public static float fixedDeltaTime => Engine.fixedDeltaTime;
 		public static float realtimeSinceStartup => (float)Engine.realtime;
 		public static float timeScale { get => Engine.timeScale; set => Engine.timeScale = value; }
 	}
@@ -369,8 +340,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Engine.Note(message?.ToString() ?? "Null");
-		public static void LogWarning(object message) => Engine.Note("Warning: " + message);
-		public static void LogError(object message) => Engine.Note("Error: " + message);
 	}
 
 	public static class SystemInfo

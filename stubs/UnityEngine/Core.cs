@@ -14,20 +14,17 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1;
+		public Type m_Type0;
 		public RequireComponent(Type t) { m_Type0 = t; }
-		public RequireComponent(Type t, Type t1) { m_Type0 = t; m_Type1 = t1; }
 	}
 
 	public class Object
 	{
 		static int nextId;
-		internal static int NextId() => System.Threading.Interlocked.Increment(ref nextId);
-		internal int id = NextId();
+		internal int id = System.Threading.Interlocked.Increment(ref nextId);
 		internal bool destroyed;
 		string objName = "";
 		public virtual string name { get => objName; set => objName = value; }
-		public int GetInstanceID() => id;
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 		public override bool Equals(object o) => ReferenceEquals(this, o) || (o == null && destroyed);
 		public override int GetHashCode() => id;
@@ -42,15 +39,8 @@ namespace UnityEngine
 		}
 		public static bool operator !=(Object a, Object b) => !(a == b);
 
-		public static Object Instantiate(Object original) => Engine.Clone(original, null, null);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, position, rotation);
-		public static void Destroy(Object obj) => Engine.Destroy(obj, 0);
-		public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
-		public static void DontDestroyOnLoad(Object target)
-		{
-			GameObject g = target as GameObject ?? (target as Component)?.gameObject;
-			if (g != null) g.transform.root.gameObject.keep = true;
-		}
+		public static void Destroy(Object obj) => Engine.Destroy(obj);
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			var found = Engine.FindAll(type).ToList();
@@ -64,12 +54,10 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> comps = new List<Component>();
-		internal bool activeSelfField = true, keep;
+		internal bool activeSelfField = true;
 		readonly Transform tr;
 		public string tag = "Untagged";
-		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -80,12 +68,10 @@ namespace UnityEngine
 		}
 
 		public Transform transform => tr;
-		public GameObject gameObject => this;
 		public bool activeSelf => activeSelfField;
 		public bool activeInHierarchy => activeSelfField && (tr.parentT == null || tr.parentT.gameObject.activeInHierarchy);
-		public bool active { get => activeInHierarchy; set => SetActive(value); }
+		public bool active { get => activeInHierarchy; set => Engine.ChangeActive(this, () => activeSelfField = value); }
 
-		public void SetActive(bool value) => Engine.ChangeActive(this, () => activeSelfField = value);
 		public void SetActiveRecursively(bool value) => Engine.ChangeActive(this, () => SetAll(tr, value));
 		static void SetAll(Transform t, bool value)
 		{
@@ -97,8 +83,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var rt in new[] { rc.m_Type0, rc.m_Type1 })
-					if (rt != null && GetComponent(rt) == null) AddComponent(rt);
+				if (GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			if (Engine.building == 0 && activeInHierarchy && c is MonoBehaviour mb) Engine.Wake(mb);
@@ -133,14 +118,6 @@ namespace UnityEngine
 			bool got = Engine.Message(this, methodName, value, value != null);
 			if (!got && options == SendMessageOptions.RequireReceiver) Engine.Note("Error: SendMessage " + methodName + " has no receiver!");
 		}
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool got = false;
-			foreach (var t in Subtree(tr))
-				if (t.gameObject.activeInHierarchy) got |= Engine.Message(t.gameObject, methodName, value, value != null);
-			if (!got && options == SendMessageOptions.RequireReceiver) Engine.Note("Error: BroadcastMessage " + methodName + " has no receiver!");
-		}
 		internal static IEnumerable<Transform> Subtree(Transform t)
 		{
 			yield return t;
@@ -148,23 +125,8 @@ namespace UnityEngine
 				foreach (var d in Subtree(c)) yield return d;
 		}
 
-		public static GameObject Find(string name)
-		{
-			if (name.Contains('/'))
-			{
-				string[] p = name.TrimStart('/').Split(new[] { '/' }, 2);
-				foreach (var g in Engine.Objects())
-					if (g.tr.parentT == null && g.name == p[0] && g.activeInHierarchy)
-					{
-						var t = p.Length > 1 ? g.tr.Find(p[1]) : g.tr;
-						if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-					}
-				return null;
-			}
-			return Engine.Objects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-		}
+		public static GameObject Find(string name) => Engine.Objects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.Objects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-		public static GameObject FindWithTag(string tag) => Engine.Objects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
 
 		// Unity 4 shortcuts
 		public Renderer renderer => GetComponent<Renderer>();
@@ -186,12 +148,9 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) => go.GetComponent(type);
 		public T GetComponent<T>() where T : class => go.GetComponent<T>();
-		public Component GetComponentInChildren(Type type) => go.GetComponentInChildren(type);
 		public T GetComponentInChildren<T>() where T : class => go.GetComponentInChildren<T>();
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
-		public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, null, options);
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.BroadcastMessage(methodName, value, options);
 
 		public Renderer renderer => go.renderer;
 		public AudioSource audio => go.audio;
@@ -206,43 +165,27 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		bool isEnabled = true;
-		public bool enabled
-		{
-			get => isEnabled;
-			set
-			{
-				if (isEnabled == value) return;
-				isEnabled = value;
-				if (this is MonoBehaviour mb && mb.awoken && go != null && go.activeInHierarchy)
-					Engine.Call(mb, value ? "OnEnable" : "OnDisable");
-			}
-		}
-		internal void SetEnabledRaw(bool v) => isEnabled = v;
+		public bool enabled = true;
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awoken, started;
 		internal int guiDepth;
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine, null);
-		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName)
 		{
-			var m = Engine.Find(GetType(), methodName, value != null);
+			var m = Engine.Find(GetType(), methodName, false);
 			if (m == null) { Engine.Note("Error: Coroutine '" + methodName + "' couldn't be started!"); return null; }
 			object r;
-			try { r = Engine.Invoke(this, m, value, value != null); }
+			try { r = Engine.Invoke(this, m, null); }
 			catch (Exception e) { Engine.LogException(e, GetType().Name + "." + methodName); return null; }
 			if (r is IEnumerator ie) return Engine.StartRoutine(this, ie, methodName);
 			return new Coroutine { done = true };
 		}
 
-		public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1);
-		public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
-		public void CancelInvoke() => Engine.CancelInvokes(this, null);
+		public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time);
 		public void CancelInvoke(string methodName) => Engine.CancelInvokes(this, methodName);
 
 		public static void print(object message) => Debug.Log(message);
@@ -257,8 +200,6 @@ namespace UnityEngine
 		internal Vector3 ls = Vector3.one;
 
 		public Vector3 localPosition { get => lp; set => lp = value; }
-		public Quaternion localRotation { get => lr; set => lr = value; }
-		public Vector3 localScale { get => ls; set => ls = value; }
 		public Vector3 position
 		{
 			get => parentT == null ? lp : parentT.TransformPoint(lp);
@@ -284,8 +225,8 @@ namespace UnityEngine
 			return new Vector3(ls.x != 0 ? q.x / ls.x : 0, ls.y != 0 ? q.y / ls.y : 0, ls.z != 0 ? q.z / ls.z : 0);
 		}
 
-		public Transform parent { get => parentT; set => SetParent(value, true); }
-		public void SetParent(Transform p, bool worldPositionStays = true)
+		public Transform parent { get => parentT; set => SetParent(value); }
+		void SetParent(Transform p)
 		{
 			if (p == parentT) return;
 			Vector3 wp = position, ws = lossyScale;
@@ -296,7 +237,6 @@ namespace UnityEngine
 				parentT = p;
 				p?.children.Add(this);
 			});
-			if (!worldPositionStays) return;
 			position = wp;
 			rotation = wr;
 			Vector3 ps = p == null ? Vector3.one : p.lossyScale;
@@ -304,7 +244,6 @@ namespace UnityEngine
 		}
 		internal void SetParentRaw(Transform p) { parentT = p; p.children.Add(this); }
 
-		public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
 		public Transform Find(string path)
 		{
 			Transform t = this;
@@ -319,15 +258,13 @@ namespace UnityEngine
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 	}
 
-	public class YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public class Coroutine : YieldInstruction
+	public class Coroutine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;

@@ -18,7 +18,6 @@ namespace UnityEngine
 		public static List<Drawn> Drawn = new List<Drawn>();
 		public static List<string> Log = new List<string>();
 		public static List<string> Played = new List<string>();
-		public static bool Echo;
 		public static bool QuitRequested;
 
 		// the scene
@@ -28,10 +27,9 @@ namespace UnityEngine
 		internal static readonly List<Rigidbody> bodies = new List<Rigidbody>();
 		static readonly List<Camera> cameras = new List<Camera>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-		static readonly List<string> sceneOrder = new List<string>();
 		internal static string pendingLevel, loadedLevelName = "";
 		internal static int building;
-		static readonly List<(Object obj, double due)> doomed = new List<(Object, double)>();
+		static readonly List<Object> doomed = new List<Object>();
 		static readonly List<Action> later = new List<Action>();
 
 		// clocks
@@ -55,14 +53,9 @@ namespace UnityEngine
 		public static void Note(string line)
 		{
 			lock (Log) Log.Add(line);
-			if (Echo) Console.WriteLine(line);
 		}
 
-		public static void RegisterScene(string name, Action build)
-		{
-			if (!scenes.ContainsKey(name) && name != "*") sceneOrder.Add(name);
-			scenes[name] = build;
-		}
+		public static void RegisterScene(string name, Action build) => scenes[name] = build;
 
 		public static void Later(Action action) { lock (later) later.Add(action); }
 		public static void Click(float x, float y) { lock (mouseQueue) mouseQueue.Enqueue(new MouseEvent { kind = 0, x = x, y = y }); }
@@ -141,11 +134,9 @@ namespace UnityEngine
 			RunRoutines();
 			RunInvokes();
 			Pick();
-			Phase("LateUpdate");
 			DoGui();
 
-			foreach (var d in doomed.ToArray())
-				if (d.due <= time + 1e-7) { doomed.Remove(d); DestroyNow(d.obj); }
+			foreach (var d in doomed.ToArray()) { doomed.Remove(d); DestroyNow(d); }
 			Clean();
 		}
 
@@ -193,7 +184,7 @@ namespace UnityEngine
 				return;
 			}
 			foreach (var g in objects.ToArray())
-				if (!g.destroyed && g.transform.parentT == null && !g.keep) DestroyNow(g);
+				if (!g.destroyed && g.transform.parentT == null) DestroyNow(g);
 			Clean();
 			loadedLevelName = name;
 			building++;
@@ -201,11 +192,6 @@ namespace UnityEngine
 			catch (Exception e) { LogException(e, "scene " + name); }
 			finally { building--; }
 			AwakePending();
-		}
-		internal static void LoadLevel(int index)
-		{
-			if (index >= 0 && index < sceneOrder.Count) pendingLevel = sceneOrder[index];
-			else Note("Error: Level " + index + " couldn't be loaded.");
 		}
 
 		// ---- script calls ----
@@ -236,7 +222,7 @@ namespace UnityEngine
 			int want = hasArg ? 1 : 0;
 			return ms.FirstOrDefault(m => m.GetParameters().Length == want) ?? ms[0];
 		}
-		internal static object Invoke(object target, MethodInfo m, object value, bool hasArg)
+		internal static object Invoke(object target, MethodInfo m, object value)
 		{
 			var ps = m.GetParameters();
 			object[] args = null;
@@ -258,7 +244,7 @@ namespace UnityEngine
 			if (m == null) return false;
 			try
 			{
-				if (Invoke(mb, m, value, hasArg) is IEnumerator ie && !mb.destroyed) StartRoutine(mb, ie, name);
+				if (Invoke(mb, m, value) is IEnumerator ie && !mb.destroyed) StartRoutine(mb, ie, name);
 			}
 			catch (Exception e) { LogException(e, mb.GetType().Name + "." + name); }
 			return true;
@@ -283,7 +269,6 @@ namespace UnityEngine
 			if (mb.awoken) return;
 			mb.awoken = true;
 			Call(mb, "Awake");
-			if (mb.enabled && !mb.destroyed && mb.go.activeInHierarchy) Call(mb, "OnEnable");
 		}
 		static void AwakePending()
 		{
@@ -301,7 +286,7 @@ namespace UnityEngine
 				if (mb.started && Runs(mb)) Call(mb, name);
 		}
 
-		// activation changes of a subtree: Awake/OnEnable on objects that became active, OnDisable and coroutine stop on the others
+		// activation changes of a subtree: Awake on objects that became active, coroutine stop on the others
 		internal static void ChangeActive(GameObject g, Action change)
 		{
 			var sub = GameObject.Subtree(g.transform).Select(t => t.gameObject).ToList();
@@ -313,16 +298,8 @@ namespace UnityEngine
 				if (after == before[i]) continue;
 				foreach (var mb in sub[i].comps.OfType<MonoBehaviour>().ToArray())
 				{
-					if (after)
-					{
-						if (!mb.awoken) { if (building == 0) Wake(mb); }
-						else if (mb.enabled) Call(mb, "OnEnable");
-					}
-					else
-					{
-						if (mb.awoken && mb.enabled) Call(mb, "OnDisable");
-						StopRoutines(mb, r => true);
-					}
+					if (!after) StopRoutines(mb, r => true);
+					else if (!mb.awoken && building == 0) Wake(mb);
 				}
 			}
 		}
@@ -383,12 +360,12 @@ namespace UnityEngine
 		}
 
 		// ---- Invoke ----
-		class Invocation { public MonoBehaviour owner; public string name; public double due; public float rate; public bool dead; }
+		class Invocation { public MonoBehaviour owner; public string name; public double due; public bool dead; }
 		static readonly List<Invocation> invokes = new List<Invocation>();
-		internal static void AddInvoke(MonoBehaviour mb, string name, float t, float rate) => invokes.Add(new Invocation { owner = mb, name = name, due = time + t, rate = rate });
+		internal static void AddInvoke(MonoBehaviour mb, string name, float t) => invokes.Add(new Invocation { owner = mb, name = name, due = time + t });
 		internal static void CancelInvokes(MonoBehaviour mb, string name)
 		{
-			foreach (var i in invokes) if (ReferenceEquals(i.owner, mb) && (name == null || i.name == name)) i.dead = true;
+			foreach (var i in invokes) if (ReferenceEquals(i.owner, mb) && i.name == name) i.dead = true;
 		}
 		static void RunInvokes()
 		{
@@ -397,7 +374,7 @@ namespace UnityEngine
 				if (i.dead) continue;
 				if (Object.IsNull(i.owner)) { i.dead = true; continue; }
 				if (time + 1e-7 < i.due || !i.owner.go.activeInHierarchy) continue;
-				if (i.rate > 0) i.due += i.rate; else i.dead = true;
+				i.dead = true;
 				if (!Call(i.owner, i.name)) Note("Error: Trying to Invoke method: " + i.owner.GetType().Name + "." + i.name + " couldn't be called.");
 			}
 			invokes.RemoveAll(i => i.dead);
@@ -427,17 +404,13 @@ namespace UnityEngine
 			{
 				pressTarget = null;
 				var cam = Camera.main;
-				if (cam != null && Physics.Raycast(cam.ScreenPointToRay(mousePos), out var hit))
-				{
-					pressTarget = hit.collider.gameObject;
-					pressTarget.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
-				}
+				if (cam != null && Physics.Raycast(cam.ScreenPointToRay(mousePos), out var hit)) pressTarget = hit.collider.gameObject;
 			}
 			if (mUp && pressTarget)
 			{
 				var t = pressTarget;
 				pressTarget = null;
-				t.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
+				t.SendMessage("OnMouseUp", null, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 		static void DoGui()
@@ -462,34 +435,27 @@ namespace UnityEngine
 		}
 
 		// ---- Instantiate, Destroy ----
-		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
+		internal static Object Clone(Object original, Vector3 position, Quaternion rotation)
 		{
 			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-			if (src == null)
-			{
-				var copy = (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
-				copy.id = Object.NextId();
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
+			var src = (GameObject)original;
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			var made = new List<(Component from, Component to)>();
 			var root = CopyTree(src, null, map, made);
 			root.name = src.name + "(Clone)";
 			foreach (var (f, c) in made) CopyFields(f, c, map);
 			foreach (var (f, c) in made) c.AfterClone();
-			root.transform.lp = position ?? src.transform.position;
-			root.transform.lr = rotation ?? src.transform.rotation;
+			root.transform.lp = position;
+			root.transform.lr = rotation;
 			root.transform.ls = src.transform.lossyScale;
 			if (building == 0)
 				foreach (var (f, c) in made)
 					if (c is MonoBehaviour mb && !mb.destroyed && mb.go.activeInHierarchy) Wake(mb);
-			return original is Component oc ? (Object)map[oc] : root;
+			return root;
 		}
 		static GameObject CopyTree(GameObject s, Transform parent, Dictionary<object, object> map, List<(Component, Component)> made)
 		{
-			var g = new GameObject(s.name) { tag = s.tag, layer = s.layer };
+			var g = new GameObject(s.name) { tag = s.tag };
 			g.activeSelfField = s.activeSelfField;
 			map[s] = g;
 			map[s.transform] = g.transform;
@@ -509,7 +475,7 @@ namespace UnityEngine
 		}
 		static void CopyFields(Component from, Component to, Dictionary<object, object> map)
 		{
-			if (from is Behaviour fb) ((Behaviour)to).SetEnabledRaw(fb.enabled);
+			if (from is Behaviour fb) ((Behaviour)to).enabled = fb.enabled;
 			for (var t = from.GetType(); t != null && !engineTypes.Contains(t); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
@@ -526,10 +492,9 @@ namespace UnityEngine
 				}
 		}
 
-		internal static void Destroy(Object o, float t)
+		internal static void Destroy(Object o)
 		{
-			if (Object.IsNull(o)) return;
-			doomed.Add((o, time + t));
+			if (!Object.IsNull(o)) doomed.Add(o);
 		}
 		internal static void DestroyNow(Object o)
 		{
@@ -542,22 +507,16 @@ namespace UnityEngine
 				foreach (var x in all) { x.destroyed = true; foreach (var c in x.comps) c.destroyed = true; }
 				g.transform.parentT?.children.Remove(g.transform);
 			}
-			else if (o is Transform) Note("Error: Can't destroy Transform component of '" + o.name + "'.");
 			else if (o is Component c)
 			{
 				Ending(c);
 				c.go.comps.Remove(c);
 				c.destroyed = true;
 			}
-			else o.destroyed = true;
 		}
 		static void Ending(Component c)
 		{
-			if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed)
-			{
-				if (mb.enabled && mb.go.activeInHierarchy) Call(mb, "OnDisable");
-				Call(mb, "OnDestroy");
-			}
+			if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed) Call(mb, "OnDestroy");
 		}
 	}
 }

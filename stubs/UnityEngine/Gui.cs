@@ -5,7 +5,7 @@ using System.Globalization;
 namespace UnityEngine
 {
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum ScaleMode { StretchToFill, ScaleToFit }
 
 	// one thing the GUI drew in a frame, in screen coordinates (y down)
 	public class Drawn
@@ -20,7 +20,7 @@ namespace UnityEngine
 
 	public class RectOffset
 	{
-		public int left, right, top, bottom;
+		public int right, top;
 	}
 
 	public class GUIStyleState
@@ -58,7 +58,7 @@ namespace UnityEngine
 			r.x += origin.x; r.y += origin.y;
 			if (matrix.isIdentity) return r;
 			float x0 = float.MaxValue, y0 = float.MaxValue, x1 = float.MinValue, y1 = float.MinValue;
-			foreach (var p in new[] { new Vector3(r.xMin, r.yMin), new Vector3(r.xMax, r.yMin), new Vector3(r.xMin, r.yMax), new Vector3(r.xMax, r.yMax) })
+			foreach (var p in new[] { new Vector3(r.xMin, r.yMin, 0), new Vector3(r.xMax, r.yMin, 0), new Vector3(r.xMin, r.yMax, 0), new Vector3(r.xMax, r.yMax, 0) })
 			{
 				Vector3 q = matrix.MultiplyPoint3x4(p);
 				x0 = Math.Min(x0, q.x); y0 = Math.Min(y0, q.y); x1 = Math.Max(x1, q.x); y1 = Math.Max(y1, q.y);
@@ -86,18 +86,14 @@ namespace UnityEngine
 		public static bool Button(Rect position, string text) => DoButton(position, text, null, null);
 		public static bool Button(Rect position, string text, GUIStyle style) => DoButton(position, text, null, style);
 		public static bool Button(Rect position, Texture image) => DoButton(position, null, image, null);
-		public static bool Button(Rect position, Texture image, GUIStyle style) => DoButton(position, null, image, style);
 
-		public static void Label(Rect position, string text) => Label(position, text, null);
 		public static void Label(Rect position, string text, GUIStyle style) { if (Engine.inGui) Record("Label", position, text, null, style); }
-		public static void Box(Rect position, string text) => Box(position, text, null);
 		public static void Box(Rect position, string text, GUIStyle style) { if (Engine.inGui) Record("Box", position, text, null, style); }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode = ScaleMode.StretchToFill, bool alphaBlend = true, float imageAspect = 0)
+		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode = ScaleMode.StretchToFill)
 		{
 			if (Engine.inGui) Record("Texture", position, null, image, null);
 		}
 
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) => Window(id, clientRect, func, text, null);
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style)
 		{
 			if (!Engine.inGui) return clientRect;
@@ -110,23 +106,15 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began }
 
 	public struct Touch
 	{
-		public int fingerId;
-		public Vector2 position, deltaPosition;
+		public Vector2 position;
 		public TouchPhase phase;
 	}
 
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12
-	}
+	public enum KeyCode { Escape = 27, P = 112, S = 115 }
 
 	// what the host queued (Engine.Click / Drag / Key) is seen for one frame
 	public static class Input
@@ -136,7 +124,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) => button == 0 && Engine.mUp;
 		public static bool GetMouseButton(int button) => button == 0 && Engine.mHeld;
 		public static bool GetKey(KeyCode key) => Engine.keys.Contains(key);
-		public static bool GetKeyDown(KeyCode key) => Engine.keys.Contains(key);
 		public static bool GetKeyUp(KeyCode key) => Engine.keys.Contains(key);
 		public static int touchCount => 0;
 		public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");

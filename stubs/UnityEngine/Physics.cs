@@ -47,23 +47,17 @@ namespace UnityEngine
 	{
 		public Vector3 velocity;
 		public bool useGravity = true;
-		public bool isKinematic;
 		public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 	}
 
 	public class Collision
 	{
 		public Collider collider;
-		public Rigidbody rigidbody;
-		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
-		public float distance;
 		public Rigidbody rigidbody => collider?.attachedRigidbody;
 		public Transform transform => rigidbody != null ? rigidbody.transform : collider?.transform;
 	}
@@ -73,19 +67,19 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		internal static readonly Dictionary<long, (Collider a, Collider b, bool trigger)> pairs = new Dictionary<long, (Collider, Collider, bool)>();
 
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance = Mathf.Infinity, int layerMask = -5)
+		public static bool Raycast(Ray ray, out RaycastHit hit, float distance = Mathf.Infinity)
 		{
 			hit = default;
 			bool found = false;
 			foreach (var c in Engine.colliders.ToArray())
 			{
-				if (!c.Live || ((1 << c.gameObject.layer) & layerMask) == 0) continue;
+				if (!c.Live) continue;
 				c.Box(out var min, out var max);
 				if (Slab(ray, min, max, out float t) && t <= distance)
 				{
 					distance = t;
 					found = true;
-					hit = new RaycastHit { collider = c, point = ray.GetPoint(t), distance = t };
+					hit = new RaycastHit { collider = c };
 				}
 			}
 			return found;
@@ -121,7 +115,7 @@ namespace UnityEngine
 		{
 			foreach (var rb in Engine.bodies.ToArray())
 			{
-				if (rb.destroyed || rb.isKinematic || !rb.gameObject.activeInHierarchy) continue;
+				if (rb.destroyed || !rb.gameObject.activeInHierarchy) continue;
 				if (rb.useGravity) rb.velocity += gravity * dt;
 				if (rb.velocity.sqrMagnitude > 0) rb.transform.position += rb.velocity * dt;
 			}
@@ -143,7 +137,6 @@ namespace UnityEngine
 					bool trigger = a.isTrigger || b.isTrigger;
 					now[key] = (a, b, trigger);
 					if (!pairs.ContainsKey(key)) events.Add(("Enter", a, b, trigger));
-					else if (trigger) events.Add(("Stay", a, b, true));
 				}
 			foreach (var kv in pairs)
 				if (!now.ContainsKey(kv.Key) && kv.Value.a.Live && kv.Value.b.Live) events.Add(("Exit", kv.Value.a, kv.Value.b, kv.Value.trigger));
@@ -152,12 +145,8 @@ namespace UnityEngine
 			foreach (var (kind, a, b, trigger) in events)
 			{
 				if (trigger) { Send(a, "OnTrigger" + kind, b); Send(b, "OnTrigger" + kind, a); }
-				else if (kind != "Stay") { Send(a, "OnCollision" + kind, Hit(b, a)); Send(b, "OnCollision" + kind, Hit(a, b)); }
+				else if (kind == "Enter") { Send(a, "OnCollisionEnter", new Collision { collider = b }); Send(b, "OnCollisionEnter", new Collision { collider = a }); }
 			}
-		}
-		static Collision Hit(Collider other, Collider self)
-		{
-			return new Collision { collider = other, rigidbody = other.attachedRigidbody };
 		}
 		// to the collider's object and, when it differs, to its rigid body's object
 		static void Send(Collider self, string message, object arg)
