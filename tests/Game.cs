@@ -87,5 +87,5 @@ public static class Game
 
 	public static bool Played(string name) => Engine.Played.Contains(name);
 	public static int Count(string sound) => Engine.Played.Count(p => p == sound);
-	public static void NoExceptions() => Assert.Empty(Engine.Log.Where(l => l.Contains("Exception")));
+	public static void NoExceptions() => Assert.DoesNotContain(Engine.Log, l => l.Contains("Exception"));
 }
