@@ -33,15 +33,24 @@ public static class Program
 					case "wait": Engine.Run(Num(arg)); break;
 					case "screen": Show(); break;
 					case "name": AndroidManager.GetInstance().TempMyPlayerName = arg; break;
+					case "code": Code(arg); Engine.Run(0.1f); break;
 					case "quit": return;
 					default: throw new FormatException();
 				}
 			}
 			catch (Exception)	// an unknown command, or a bad or missing argument
 			{
-				Console.WriteLine("commands: click X Y | key NAME | wait SECONDS | screen | name TEXT | quit");
+				Console.WriteLine("commands: click X Y | key NAME | wait SECONDS | screen | name TEXT | code TEXT | quit");
 			}
 		}
+	}
+
+	// the exchange dialog's answer, handed over as the Java side does
+	public static void Code(string answer)
+	{
+		AndroidManager.GetInstance().ExchangeCodeResult = answer;
+		foreach (InAppPayments pay in UnityEngine.Object.FindObjectsOfType(typeof(InAppPayments)))
+			pay.SendMessage("exchangeCodeFuncCallBack");
 	}
 
 	static float Num(string s) => float.Parse(s, CultureInfo.InvariantCulture);

@@ -162,12 +162,23 @@ public class MenuTests
 		Engine.Click(640, 360);
 		Game.Run(0.1f);
 		Assert.Equal("level_modern_01", Application.loadedLevelName);
-		MainMenu.currentLevel = 5;
-		Application.LoadLevel("level_modern_final");
-		Game.Run(23);
+
+		Levels(() => { for (int i = 1; i <= 23; i++) PlayerPrefs.SetInt("LevelComplete_0_" + i, 4); });
+		Game.Click("levelbg", 23);
+		Game.Run(2);
+		Assert.Equal("level_modern_24", Application.loadedLevelName);
+		InAppPayments.requestPurchase(InAppPayments.buy_coins_6);	// the world's last level won by a paid skip
+		Pay.GetPayResult("STATE_COMPLETE_OK|5");
+		Game.Run(2.5f);
+		Game.Click("next");
 		Assert.Equal("level_modern_final", Application.loadedLevelName);
+		Game.Run(23);
+		Assert.True(Drew("final"));
 		Game.Run(1);
-		Assert.Equal("level_modern_06", Application.loadedLevelName);
+		Assert.Equal("intro_level", Application.loadedLevelName);	// on to the next world's selection
+		Assert.Equal(3, MainMenu.state);
+		Assert.Equal(1, MainMenu.currentWorld);
+		Assert.True(Game.Shows("High Speed"));
 	}
 
 	[Fact]
@@ -184,14 +195,8 @@ public class MenuTests
 		Assert.Equal(4, PlayerPrefs.GetInt("LevelComplete_0_2"));
 		Game.Click("next");
 		Assert.Equal("level_modern_03", Application.loadedLevelName);
-		MainMenu.currentLevel = 24;	// the world's last level won
-		MainMenu.loadNextLevel();
-		Game.Run(0.1f);
-		Assert.Equal("intro_level", Application.loadedLevelName);
-		Assert.Equal(3, MainMenu.state);
-		Assert.Equal(1, MainMenu.currentWorld);
-		Assert.True(Game.Shows("High Speed"));
-		MainMenu.currentWorld = LevelSelection.LevelCount.Length - 1;	// the last world
+		MainMenu.currentWorld = LevelSelection.LevelCount.Length - 1;	// the last world's last level won
+		MainMenu.currentLevel = 24;
 		MainMenu.loadNextLevel();
 		Game.Run(1);
 		Assert.Equal(9, MainMenu.state);
@@ -228,8 +233,7 @@ public class MenuTests
 		var answers = new[] { ("100,5", "兑换成功，获得100金币，获得5点体力"), ("0", "兑换失败，无效的兑换码"), ("-1", "网络错误"), ("-2", "网络故障") };
 		foreach (var (answer, toast) in answers)
 		{
-			AndroidManager.GetInstance().ExchangeCodeResult = answer;
-			Pay.SendMessage("exchangeCodeFuncCallBack");
+			Program.Code(answer);
 			Assert.True(Logged("toast: " + toast), toast);
 		}
 		Assert.Equal(100, Coins);
@@ -340,16 +344,21 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void NotEnoughStarsAlertClosesWithBack()
+	public void NotEnoughStarsAlertClosesWithBackLaterAlertsKeepTheirButtons()
 	{
-		Levels(() => { for (int i = 1; i <= 12; i++) PlayerPrefs.SetInt("LevelComplete_0_" + i, 2); });
+		Levels(() => { PlayerPrefs.SetInt("intents_left", 0); PlayerPrefs.SetString("intentsLeftLastTime", Ago(0)); for (int i = 1; i <= 12; i++) PlayerPrefs.SetInt("LevelComplete_0_" + i, 2); });
 		Assert.True(Game.Shows("30 stars needed"));
 		Game.Click("levelblockbg_grey");	// level 13: level 12 done, 12 of 30 stars
 		Assert.True(Game.Shows("You do not have enough stars"));
 		Engine.Key(KeyCode.Escape);
 		Game.Run(1);
 		Assert.False(Game.Shows("enough stars"));
-		Assert.NotEmpty(Game.Buttons("playbg"));
+		Game.Click("playbg");
+		Game.Run(1);
+		Game.Click("levelbg");
+		Assert.True(Game.Shows("You have no stamina left"));
+		Assert.NotEmpty(Game.Buttons("alert_buy2"));
+		Assert.NotEmpty(Game.Buttons("2_eras"));
 	}
 
 	[Fact]

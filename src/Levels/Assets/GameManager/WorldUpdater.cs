@@ -146,7 +146,10 @@ public class WorldUpdater : MonoBehaviour {
 			if (state == ESTADO_GANADO) {
 				butstyle.normal.background = (Texture2D)tex_next;
 				if (GUI.Button(MainMenu.GetRealRect(708, 470, 172, 115), "", butstyle))
-					MainMenu.loadNextLevel();
+					if (MainMenu.currentLevel >= LevelSelection.LevelCount[MainMenu.currentWorld])
+						Application.LoadLevel(LevelSelection.LevelPath[MainMenu.currentWorld] + "final");	// the world's final film goes on to the next
+					else
+						MainMenu.loadNextLevel();
 			} else {
 				butstyle.normal.background = (Texture2D)tex_retry;
 				if (GUI.Button(MainMenu.GetRealRect(708, 470, 172, 115), "", butstyle))

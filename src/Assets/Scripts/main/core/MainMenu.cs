@@ -1017,7 +1017,7 @@ public partial class MainMenu : MonoBehaviour {
 
 		if (Application.platform == RuntimePlatform.Android && Input.GetKeyUp(KeyCode.Escape))
 		{
-			alerta_visible = false;
+			closeAlerta();
 			if (InAppPayments.is_enabled)
 			{
 				Debug.Log("1");
