@@ -148,6 +148,16 @@ public static class Pieces
 		return g.AddComponent<Road_01>();
 	}
 
+	// a curved road turning at the crossing (x, z) of its ends' centre lines, each end 10 units from it:
+	// at angleY 0 it joins the row on the left with the column above, each 90 degrees turns it clockwise
+	public static Road_curve RoadCurve(float x, float z, float angleY)
+	{
+		Vector3 pivot = Quaternion.Euler(0, angleY, 0) * new Vector3(-5, 0, 5);
+		GameObject g = Child(null, "Road_curve", new Vector3(x + pivot.x, 0, z + pivot.z));
+		g.transform.rotation = Quaternion.Euler(0, angleY, 0);
+		return g.AddComponent<Road_curve>();
+	}
+
 	// a car built as a locomotive (standing up, local -y ahead), its bumper 3 units ahead
 	public static CarMovement Car(float x, float z, float angleY)
 	{

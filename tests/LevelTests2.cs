@@ -70,10 +70,15 @@ public class LevelTests2
 		TrainMovement train = null;
 		Game.Level(() =>
 		{
-			Road_01[] roads = new[] { -17.5f, -7.5f, 2.5f, 12.5f, 22.5f, 32.5f }.Select(x => Road(x, 22.5f, 0)).ToArray();
+			// down a column, round a curve into the row, along it past the barrier, round a curve down another column
+			Road_01[] roads = new[] { -17.5f, -7.5f, 2.5f, 12.5f }.Select(x => Road(x, 22.5f, 0)).ToArray();
+			RoadCurve(27.5f, 22.5f, 0);
+			RoadCurve(-32.5f, 22.5f, 180);
+			foreach (float z in new[] { 37.5f, 47.5f }) Road(27.5f, z, 90);
+			Road(-32.5f, 7.5f, 90);
 			barrier = Barrier(2.5f, 27.5f, true, roads[2]);
-			a = Car(26, 22.5f, 270);
-			b = Car(33, 22.5f, 270);
+			a = Car(27.5f, 36, 180);
+			b = Car(27.5f, 43, 180);
 			Row(-20, -40, 0);
 			Row(-20, 20, 35);
 			bank = Bank(10, -20, 250);
@@ -83,9 +88,6 @@ public class LevelTests2
 		int coins = LevelSelection.coins_manager.GetPoints();
 		Tap(bank.transform.position + new Vector3(0, 0, 5));	// no train on its rails
 		Assert.Equal(1, Count("error"));
-		Until(() => a.vel_act == 0 && b.vel_act == 0 && a.transform.position.x < 10, 10);
-		Assert.InRange(a.transform.position.x, 2.5f, 10);
-		Assert.InRange(b.transform.position.x - a.transform.position.x, 4, 6);
 		Assert.Equal(coins, LevelSelection.coins_manager.GetPoints());
 		Until(() => train.transform.position.x < 14, 5);
 		Tap(bank.transform.position + new Vector3(0, 0, 5));
@@ -95,6 +97,9 @@ public class LevelTests2
 		Tap(bank.transform.position + new Vector3(0, 0, 5));	// it pays once
 		Assert.Equal(coins + 250, LevelSelection.coins_manager.GetPoints());
 		Assert.Equal(2, Count("error"));
+		Until(() => a.vel_act == 0 && b.vel_act == 0 && a.transform.position.x < 10, 15);
+		Assert.InRange(a.transform.position.x, 2.5f, 10);
+		Assert.InRange(b.transform.position.x - a.transform.position.x, 4, 6);
 		float ax = a.transform.position.x, bx = b.transform.position.x;
 		Tap(barrier.transform.position);	// open: both drive on
 		Run(1.5f);
@@ -103,6 +108,9 @@ public class LevelTests2
 		Until(() => a.vel_act == 0, 1);
 		Assert.InRange(a.transform.position.x, 0, ax - 1);
 		Assert.Equal(3, WorldUpdater.num_clicks);
+		Tap(barrier.transform.position);
+		Until(() => a.transform.position.z < 10, 15);
+		Assert.Equal(-32.5f, a.transform.position.x, 1);
 		Assert.Equal(0, a.descarrilado + b.descarrilado);
 		NoExceptions();
 	}

@@ -7,7 +7,7 @@ public class TrainWheelsMove : MonoBehaviour{
 	public int tipo_rueda;
 	private int tipo_via;
 	private float distance;
-	private float radius = 7.85f;
+	protected float radius = 7.85f;
 	private float cx;
 	private float cy;
 	private float cz;

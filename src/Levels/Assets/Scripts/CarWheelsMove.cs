@@ -9,10 +9,13 @@ public class CarWheelsMove : TrainWheelsMove
 	private int currentRoadX = -1000000;
 	private int currentRoadZ = -1000000;
 	
-	// a straight road is 2x2 cells, 10 units long: the 10-unit straight of the wheel maths (type 4)
+	// a straight road is 2x2 cells, 10 units long: the 10-unit straight of the wheel maths (type 4);
+	// Road_curve's arc is the quarter after the rail curve's (type 6), its centre line 5 + 5*sqrt(2) from the centre it hands in
 	public override void setTipoVia(int tipo, Vector3 dir, float cx0, float cz0, float ang0, bool freno)
 	{
-		base.setTipoVia(tipo == 1 ? 4 : tipo, dir, cx0, cz0, ang0, freno);
+		if(tipo == 2)
+			radius = 5 + 5 * Mathf.Sqrt(2);
+		base.setTipoVia(tipo == 1 ? 4 : tipo == 2 ? 6 : tipo, dir, cx0, cz0, ang0, freno);
 	}
 	
 	public override void Update()
