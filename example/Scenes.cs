@@ -22,7 +22,9 @@ public static partial class Scenes
 		GameObject cam = new GameObject("Main Camera");
 		cam.tag = "MainCamera";
 		cam.AddComponent<Camera>();
-		cam.AddComponent<AudioSource>();
+		AudioSource music = cam.AddComponent<AudioSource>();
+		music.clip = (AudioClip)Resources.Load("Audio/music");
+		music.loop = true;
 		cam.AddComponent<MainMenu>();
 		cam.AddComponent<DailyRewards>();
 		Payments();
@@ -46,5 +48,8 @@ public static partial class Scenes
 		Film film = cam.AddComponent<Film>();
 		film.background = (Texture)Resources.Load(final ? "Films/final" : "Films/intro");
 		film.es_final = final;
+		film.frase1 = final ? "FILM_FINAL_1" : "MYTIPS";
+		film.frase2 = final ? "FILM_FINAL_2" : "TIPS_WORDS0";
+		film.frase3 = final ? "FILM_FINAL_3" : "TIPS_WORDS3";
 	}
 }

@@ -294,8 +294,10 @@ public class Semaforo : MonoBehaviour
                 time_remaining = 0;
                 Railway_1x1 railway = tramo1.GetComponentInChildren<Railway_1x1>();
                 railway.setFrenando(false);
-                railway = tramo2.GetComponentInChildren<Railway_1x1>();
-                railway.setFrenando(false);
+                if( tramo2 != null ){
+                    railway = tramo2.GetComponentInChildren<Railway_1x1>();
+                    railway.setFrenando(false);
+                }
                 if(light_flare != null){
                     renderer.material.SetTexture("_MainTex", textGreen);
                     Vector3 flare_pos = light_flare.transform.position;
@@ -326,8 +328,10 @@ public class Semaforo : MonoBehaviour
             time_remaining = 5f;
             Railway_1x1 railway = tramo1.GetComponentInChildren<Railway_1x1>();
             railway.setFrenando(true);
-            railway = tramo2.GetComponentInChildren<Railway_1x1>();
-            railway.setFrenando(true);
+            if( tramo2 != null ){
+                railway = tramo2.GetComponentInChildren<Railway_1x1>();
+                railway.setFrenando(true);
+            }
             if(light_flare != null){
                 renderer.material.SetTexture("_MainTex", textRojo);
                 Vector3 flare_pos = light_flare.transform.position;
@@ -452,9 +456,11 @@ public class SolutionRecorder : MonoBehaviour
         
         if(Input.GetKey(KeyCode.P)){
             PlaySolution();
-            SolutionClickXML pos = null;
-            pos = recordedSolutionClicks[0] as SolutionClickXML;
-            print("Playing solution with: "+recordedSolutionClicks.Count+"Next click:"+pos.time);
+            if(recordedSolutionClicks.Count > 0){
+                SolutionClickXML pos = null;
+                pos = recordedSolutionClicks[0] as SolutionClickXML;
+                print("Playing solution with: "+recordedSolutionClicks.Count+"Next click:"+pos.time);
+            }
         }
         
         if(isPlayingSolution && nextXMLClickIndex < recordedSolutionClicks.Count){

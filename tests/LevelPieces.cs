@@ -47,7 +47,7 @@ public static class Pieces
 		return w;
 	}
 
-	// a traffic light at (x, z) guarding two rail sections (each rail in its section's object)
+	// a traffic light at (x, z) guarding two rail sections, or one (each rail in its section's object)
 	public static SemaforoClicker TrafficLight(float x, float z, Railway_1x1 tramo1, Railway_1x1 tramo2)
 	{
 		GameObject root = Child(null, "Semaforo", new Vector3(x, 0, z));
@@ -58,9 +58,12 @@ public static class Pieces
 		light.AddComponent<Animation>();
 		Semaforo s = light.AddComponent<Semaforo>();
 		s.tramo1 = Child(null, "Railway_tramo", tramo1.transform.position);
-		s.tramo2 = Child(null, "Railway_tramo", tramo2.transform.position);
 		tramo1.transform.parent = s.tramo1.transform;
-		tramo2.transform.parent = s.tramo2.transform;
+		if (tramo2 != null)
+		{
+			s.tramo2 = Child(null, "Railway_tramo", tramo2.transform.position);
+			tramo2.transform.parent = s.tramo2.transform;
+		}
 		s.greenlight_clip = (AudioClip)Resources.Load("Audio/pito");
 		return root.AddComponent<SemaforoClicker>();
 	}
@@ -210,14 +213,17 @@ public static class Pieces
 		return t;
 	}
 
-	// the editor's scene: its camera, a rail prefab (kept aside) with its button, the highlight
+	// the editor's scene: its camera high above, a rail prefab (kept aside, on the pieces' layer 9) with its button,
+	// the highlight, and a decoration (on the default layer) over the point where pieces are added
 	public static void EditorScene()
 	{
-		GameObject cam = Child(null, "Main Camera", new Vector3(0, 60, 0), "MainCamera");
+		GameObject cam = Child(null, "Main Camera", new Vector3(0, 600, 0), "MainCamera");
 		cam.AddComponent<Camera>().scale = 20;
 		Editor ed = cam.AddComponent<Editor>();
 		GameObject rail = Child(null, "Railway_1x1", new Vector3(500, 0, 500), "via");
 		rail.transform.rotation = Quaternion.Euler(270, 0, 0);
+		rail.layer = 9;
+		Box(Child(null, "tree", new Vector3(0, 5, 0)), Vector3.zero, Vector3.one * 4, false);
 		Box(rail, Vector3.zero, new Vector3(5, 5, 0.5f), false);
 		rail.AddComponent<Railway_1x1>();
 		rail.AddComponent<ViaChecker>();

@@ -176,6 +176,18 @@ public class LevelTests
 		Assert.Equal(0, train.transform.position.x, 1);	// up column x 0, at its station
 		Assert.InRange(train.transform.position.z + 2, 12.5f, 22.5f);	// its front wheels
 		NoExceptions();
+
+		// a switch of type 3 turned a hair under half a turn lies on the cells of the half turn
+		Game.Level(() =>
+		{
+			BifurcClicker root = Scenes.Switch(2.5f, 2.5f, 0);
+			root.GetComponentInChildren<Railway_2x2_bifurc>().tipo_bifurcacion = 3;
+			root.transform.rotation = Quaternion.Euler(0, 179.999f, 0);
+			Scenes.LevelCamera(0, 0, 0);
+		});
+		Railway_2x2_bifurc turned = (Railway_2x2_bifurc)UnityEngine.Object.FindObjectOfType(typeof(Railway_2x2_bifurc));
+		Assert.Equal(turned, ViasIndex.getInstance().checkViaIndex(1, 0, 2, new GameObject("wheel"), null));
+		Assert.Null(ViasIndex.getInstance().checkViaIndex(-1, 0, 1, new GameObject("wheel"), null));
 	}
 
 	[Fact]
@@ -204,6 +216,21 @@ public class LevelTests
 		Assert.True(Played("anim:idle0") && Played("pito"));
 		Until(() => train.finalizado);
 		Assert.True(train.finalizado_ok);
+		NoExceptions();
+
+		// a light guarding one section only
+		Game.Level(() =>
+		{
+			train = Line(1, 0, 15);
+			TrafficLight(12.5f, 5, Rail(15, 0, 0, 0), null);
+		});
+		Game.Run(1);
+		Tap(new Vector3(12.5f, 0, 5));
+		Assert.True(Played("anim:idle"));
+		Game.Run(3.5f);
+		Assert.Equal(0, train.vel_act);
+		Until(() => train.vel_act > 0);
+		Assert.True(Played("anim:idle0"));
 		NoExceptions();
 	}
 

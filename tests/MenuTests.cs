@@ -41,6 +41,8 @@ public class MenuTests
 	{
 		Game.Start("intro_level", () => PlayerPrefs.SetInt("GetGiftTimes", 7));
 		Assert.True(Drew("infogame"));
+		Game.Run(0.5f);
+		Assert.Equal(1, Game.Count("music"));	// started once, not on every frame
 		Game.Click("play_entergame");
 		Assert.True(Logged("java: LoginByHuaWei()"));
 		Assert.NotEmpty(Game.Buttons("playbg"));
@@ -172,7 +174,9 @@ public class MenuTests
 		Game.Run(2.5f);
 		Game.Click("next");
 		Assert.Equal("level_modern_final", Application.loadedLevelName);
-		Game.Run(23);
+		Game.Run(5);
+		Assert.True(Game.Shows("We made it!"));
+		Game.Run(18);
 		Assert.True(Drew("final"));
 		Game.Run(1);
 		Assert.Equal("intro_level", Application.loadedLevelName);	// on to the next world's selection
@@ -224,6 +228,14 @@ public class MenuTests
 		Assert.Equal(10000, Coins);
 		Engine.Frame();
 		Assert.True(Game.Shows("Purchase complete"));
+
+		Menu();	// the offer the Java side asks the menu to show: drawn over it, cancelled back to it
+		Camera.main.SendMessage("showEnterSHLiBao");
+		Engine.Frame();
+		Assert.Contains(Engine.Drawn, d => d.Texture == "shenhaolibao_28rmb");
+		Assert.Empty(Game.Buttons("playbg"));
+		Game.Click("2_eras");
+		Assert.NotEmpty(Game.Buttons("playbg"));
 	}
 
 	[Fact]
@@ -344,12 +356,15 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void NotEnoughStarsAlertClosesWithBackLaterAlertsKeepTheirButtons()
+	public void NotEnoughStarsAlertClosesWithNextOrBackLaterAlertsKeepTheirButtons()
 	{
 		Levels(() => { PlayerPrefs.SetInt("intents_left", 0); PlayerPrefs.SetString("intentsLeftLastTime", Ago(0)); for (int i = 1; i <= 12; i++) PlayerPrefs.SetInt("LevelComplete_0_" + i, 2); });
 		Assert.True(Game.Shows("30 stars needed"));
 		Game.Click("levelblockbg_grey");	// level 13: level 12 done, 12 of 30 stars
 		Assert.True(Game.Shows("You do not have enough stars"));
+		Game.Click("next");
+		Assert.False(Game.Shows("enough stars"));
+		Game.Click("levelblockbg_grey");
 		Engine.Key(KeyCode.Escape);
 		Game.Run(1);
 		Assert.False(Game.Shows("enough stars"));
@@ -359,6 +374,26 @@ public class MenuTests
 		Assert.True(Game.Shows("You have no stamina left"));
 		Assert.NotEmpty(Game.Buttons("alert_buy2"));
 		Assert.NotEmpty(Game.Buttons("2_eras"));
+	}
+
+	[Fact]
+	public void LockedLevelsLeadToTheCoinsScreenOrToOneUnlockRequest()
+	{
+		Levels(() => LevelSelection.LevelsUnlocked[0] = 1);	// past the levels this build unlocks, without the coins
+		Game.Click("levelblockbg");
+		Assert.Equal(7, MainMenu.state);
+		Game.Click("unlock_era");
+		Game.Run(1);
+		Assert.Equal(0, MainMenu.currentWorld);
+		Assert.NotEmpty(Game.Buttons("levelbg"));
+		Game.NoExceptions();
+
+		Levels(() => PlayerPrefs.SetInt("LevelComplete_0_1", 4));
+		AndroidManager.GameUIState_showUI = false;	// no pay screen: a locked level asks to unlock all after 3 s
+		Game.Click("levelblockbg");
+		Game.Click("levelblockbg");
+		Game.Run(3.5f);
+		Assert.Equal(1, Engine.Log.Count(l => l.Contains("Purchase Name : coins_7")));
 	}
 
 	[Fact]

@@ -65,9 +65,9 @@ public class Film : MonoBehaviour {
 			audio.volume = (23 - dif) / 2;
 		} else GUI.color = new Color(1, 1, 1, 1);
 		GUI.DrawTexture(rect_image, background);
-		showSubtitles(dif, 2, 8, "MYTIPS");
-		showSubtitles(dif, 8, 14, "MYTIPS");
-		showSubtitles(dif, 14, 20, "MYTIPS");
+		showSubtitles(dif, 2, 8, frase1);
+		showSubtitles(dif, 8, 14, frase2);
+		showSubtitles(dif, 14, 20, frase3);
 	}
 
 	public virtual void showSubtitles(float dif, float start, float end, string text) {

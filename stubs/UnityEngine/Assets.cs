@@ -138,10 +138,11 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1;
 		public bool loop;
-		public bool isPlaying => false; // nothing is heard: every sound has ended
-		public void Play() { if (clip != null) Engine.Played.Add(clip.name); }
+		bool playing;
+		public bool isPlaying => playing && loop; // nothing is heard: every sound but a looping one has ended
+		public void Play() { if (clip != null) { Engine.Played.Add(clip.name); playing = true; } }
 		public void Play(ulong delay) => Play();
-		public void Stop() { }
+		public void Stop() { playing = false; }
 		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { if (c != null) Engine.Played.Add(c.name); }
 		public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) => PlayClipAtPoint(c, position);
 	}

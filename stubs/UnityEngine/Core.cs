@@ -57,6 +57,7 @@ namespace UnityEngine
 		internal bool activeSelfField = true;
 		readonly Transform tr;
 		public string tag = "Untagged";
+		public int layer;
 
 		public GameObject(string name)
 		{

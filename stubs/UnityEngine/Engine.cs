@@ -455,7 +455,7 @@ namespace UnityEngine
 		}
 		static GameObject CopyTree(GameObject s, Transform parent, Dictionary<object, object> map, List<(Component, Component)> made)
 		{
-			var g = new GameObject(s.name) { tag = s.tag };
+			var g = new GameObject(s.name) { tag = s.tag, layer = s.layer };
 			g.activeSelfField = s.activeSelfField;
 			map[s] = g;
 			map[s.transform] = g.transform;

@@ -67,13 +67,13 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		internal static readonly Dictionary<long, (Collider a, Collider b, bool trigger)> pairs = new Dictionary<long, (Collider, Collider, bool)>();
 
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance = Mathf.Infinity)
+		public static bool Raycast(Ray ray, out RaycastHit hit, float distance = Mathf.Infinity, int layerMask = ~0)
 		{
 			hit = default;
 			bool found = false;
 			foreach (var c in Engine.colliders.ToArray())
 			{
-				if (!c.Live) continue;
+				if (!c.Live || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				c.Box(out var min, out var max);
 				if (Slab(ray, min, max, out float t) && t <= distance)
 				{

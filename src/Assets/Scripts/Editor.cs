@@ -32,7 +32,7 @@ public class Editor : MonoBehaviour {
 		int i = default(int);
 		if (Input.GetMouseButtonDown(0)) {
 			Ray ray = camera.ScreenPointToRay(Input.mousePosition);
-			if (Physics.Raycast(ray, out hit, ((float)layersMask))) {
+			if (Physics.Raycast(ray, out hit, Mathf.Infinity, layersMask)) {
 				if (hit.transform.tag == "via") {
 					highlight.transform.position = hit.transform.position;
 					selected = hit.transform;
@@ -42,8 +42,9 @@ public class Editor : MonoBehaviour {
 		for (i = 0; i < Input.touchCount; i++) {
 			if (Input.GetTouch(i).phase == TouchPhase.Began) {
 				Ray ray = camera.ScreenPointToRay(((Vector3)(Input.GetTouch(i).position)));
-				if (Physics.Raycast(ray, out hit, ((float)layersMask))) {
+				if (Physics.Raycast(ray, out hit, Mathf.Infinity, layersMask) && hit.transform.tag == "via") {
 					hit.transform.renderer.material.SetColor("_TintColor", new Color(1, 0, 0, 1));
+					highlight.transform.position = hit.transform.position;
 					selected = hit.transform;
 				}
 			}

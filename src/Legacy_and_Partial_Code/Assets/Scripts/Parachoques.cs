@@ -5,6 +5,7 @@ using UnityEngine;
 public class Parachoques : MonoBehaviour
 {
 	public bool chocando;
+	private int coches;
 	
 	public void Start()
 	{
@@ -14,12 +15,12 @@ public class Parachoques : MonoBehaviour
 	public void OnTriggerEnter(Collider other)
 	{
 		if(other.tag == "car")
-			chocando = true;
+			chocando = ++coches > 0;
 	}
 	
 	public void OnTriggerExit(Collider other)
 	{
 		if(other.tag == "car")
-			chocando = false;
+			chocando = --coches > 0;
 	}
 }

@@ -32,9 +32,9 @@ public class NoiseMovement : MonoBehaviour {
             float time2 = Time.time * noiseOscillationSpeed * 1.2168800f;
             float time3 = Time.time * noiseOscillationSpeed * 2.5564000f;
 
-            noiseResult.x = noise.Noise(time1 + transform.position.x, time1 + transform.position.y, time1 + transform.position.y);
-            noiseResult.y = noise.Noise(time2 + transform.position.x, time2 + transform.position.y, time2 + transform.position.y);
-            noiseResult.z = noise.Noise(time3 + transform.position.x, time3 + transform.position.y, time3 + transform.position.y);
+            noiseResult.x = noise.Noise(time1 + transform.position.x, time1 + transform.position.y, time1 + transform.position.z);
+            noiseResult.y = noise.Noise(time2 + transform.position.x, time2 + transform.position.y, time2 + transform.position.z);
+            noiseResult.z = noise.Noise(time3 + transform.position.x, time3 + transform.position.y, time3 + transform.position.z);
             noiseResult *= noiseAmplitude; 
             transform.position = initPosition + noiseResult;
         }

@@ -190,6 +190,7 @@ public partial class MainMenu : MonoBehaviour {
 	private bool is_changingScene = false;
 	[System.NonSerialized]
 	static public bool waiting_result = false;
+	private bool waiting_open_all = false;
 	[System.NonSerialized]
 	static public bool open_allpoints = false;
 	
@@ -376,7 +377,7 @@ public partial class MainMenu : MonoBehaviour {
 					intents_left += needIntents;
 				}
 				PlayerPrefs.SetInt("intents_left",intents_left);
-				PlayerPrefs.SetString("intentsLeftLastTime",current_serverTime);
+				PlayerPrefs.SetString("intentsLeftLastTime",System.DateTime.Parse(current_serverTime).AddSeconds(-left_seconds).ToString("yyyy-MM-dd H:mm:ss"));
 
 				PlayerPrefs.Save();
 			}
@@ -420,6 +421,7 @@ public partial class MainMenu : MonoBehaviour {
 				{	intents_left += hadGetLeft;
 				}
 				Debug.Log("will add "+hadGetLeft+" left....time:"+intents_left_last_time+" current left is "+intents_left);
+				intents_left_last_time = System.DateTime.Parse(intents_left_last_time).AddSeconds(-curSurplusTime).ToString("yyyy-MM-dd H:mm:ss");
 				PlayerPrefs.SetInt("intents_left",intents_left);
 				PlayerPrefs.SetString("intentsLeftLastTime",intents_left_last_time);
 				PlayerPrefs.Save();
@@ -556,6 +558,7 @@ public partial class MainMenu : MonoBehaviour {
 		//ti li li bao
 		tex_tllibaobg_18RMB = (Texture)Resources.Load("Textures/chaozhitili");
 		tex_tllibaobg_30RMB = (Texture)Resources.Load("Textures/wuxiantili_20rmb2");
+		tex_shlibaobg_28RMB = (Texture)Resources.Load("Textures/shenhaolibao_28rmb");
 		
 		rect_shlibaobg = GetRealRect (250,100,825,555);
 		rect_buchong = GetRealRect (810,525,140,82);
@@ -1270,6 +1273,7 @@ public partial class MainMenu : MonoBehaviour {
 			
 				if(isShowSHLiBao == true)
 				{
+					showSHLiBao("");
 					return;
 				}else if(isShowTLLiBao == true)  //体力不足的界面出来时
 				{
@@ -1285,7 +1289,8 @@ public partial class MainMenu : MonoBehaviour {
 		if (state == 0)
 		{
 			drawInfoLayer();		
-			audio.Play(65000);
+			if(!audio.isPlaying)
+				audio.Play(65000);
 		}
 		else if (state==1)		//首页 
 		{
@@ -2015,11 +2020,14 @@ public partial class MainMenu : MonoBehaviour {
 						}
 						}else{
 							//这里不显示payui界面，直接解锁该关卡
-							if(AndroidManager.GetInstance().JudgIsNetWork())
+							if(AndroidManager.GetInstance().JudgIsNetWork() && !waiting_open_all)
 							{
+								waiting_open_all = true;
 								InAppPayments.ShowSystemTips(LocaleManager.getLiteral("NOUI_TIPS_OPENLEVEL"));
 								yield return new WaitForSeconds(3);
 								InAppPayments.OpenAllMission(301);
+								waiting_open_all = false;
+								yield break;	// resumed outside OnGUI: draw nothing more
 							}
 						}
 					}
@@ -2048,7 +2056,7 @@ public partial class MainMenu : MonoBehaviour {
 						{
 							AudioSource.PlayClipAtPoint(error_clip, transform.position);
 							createAlerta(LocaleManager.getLiteral("NOT_ENOUGH_STARS"));	//显示星星不够的提示
-							alerta_buttons = true;
+							alerta_buttons = false;
 							alerta_buttons_Buy = true;
 						}
 						
@@ -2111,7 +2119,7 @@ public partial class MainMenu : MonoBehaviour {
 					AudioSource.PlayClipAtPoint(click_clip, transform.position);
 					if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
 					{
-						if (LevelSelection.coins_manager.GetPoints() > LevelSelection.era_unlock_price) {
+						if (LevelSelection.coins_manager.GetPoints() >= LevelSelection.era_unlock_price) {
 							alerta_buttons = true;
 							alerta_waiting = true;
 							createAlerta(LocaleManager.getLiteral("UNLOCK_ERA_COINS",
@@ -2121,6 +2129,7 @@ public partial class MainMenu : MonoBehaviour {
 							                                      ""+LevelSelection.era_unlock_price));
 						} else {
 							AudioSource.PlayClipAtPoint(click_clip, transform.position);
+							world_selected_to_purchase = currentWorld;
 							last_state = 4;
 							state = 7;
 							time_start = Time.realtimeSinceStartup;						
@@ -2411,6 +2420,7 @@ public partial class MainMenu : MonoBehaviour {
 				                                      ""+LevelSelection.era_unlock_price));
 			} else {
 				AudioSource.PlayClipAtPoint(click_clip, transform.position);
+				world_selected_to_purchase = currentWorld;
 				last_state = 4;
 				state = 7;
 				time_start = Time.realtimeSinceStartup;

@@ -76,7 +76,7 @@ public class Railway_2x2_bifurc : Railway
 		j = ((int)Mathf.Round((transform.position.z - 2.5f) / 5));
 		k = ((int)Mathf.Round(transform.position.y / 11));
 		quarter = (ang / 1.57079637f);
-		rot = ((int)quarter);
+		rot = ((int)Mathf.Round(quarter));
 		rot %= 4;
 		ViasIndex.getInstance().addViaIndex(i,k,j,this);
 		ViasIndex.getInstance().addViaIndex(i + 1,k,j,this);
