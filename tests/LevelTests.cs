@@ -1,4 +1,4 @@
-// Jobs 13-19: levels played through the game's own code (trains, rails, clickables, WorldUpdater) on laid-out scenes.
+// Levels played through the game's own code (trains, rails, clickables, WorldUpdater) on laid-out scenes.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -19,7 +19,7 @@ public class LevelTests
 	static bool Active(Component c, string child) => c.transform.Find(child).gameObject.activeSelf;
 
 	[Fact]
-	public void Job13_TrainsRunOnStraightCurveCrossingAndRampAndStopAtStationsWheelOffOrSharpTurnDerails()
+	public void TrainsRunOnStraightCurveCrossingAndRampAndStopAtStationsWheelOffOrSharpTurnDerails()
 	{
 		TrainMovement loco = null, wagon = null, off = null, sharp = null;
 		Game.Level(() =>
@@ -67,7 +67,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job14_WinSavesStarsAndOffersNextLoseShowsItsCauseRetryAndBack()
+	public void WinSavesStarsAndOffersNextLoseShowsItsCauseRetryAndBack()
 	{
 		TrainMovement loco = null;
 		Game.Level(() => loco = Line(1));
@@ -119,7 +119,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job15_TrainsThatTouchExplodeBlowCowsAwayAndShakeTheCamera()
+	public void TrainsThatTouchExplodeBlowCowsAwayAndShakeTheCamera()
 	{
 		TrainMovement a = null, b = null;
 		Cow cow = null;
@@ -155,7 +155,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job16_SwitchClickTogglesAndTheTrainTakesTheOtherWayRefusedWithATrainOnIt()
+	public void SwitchClickTogglesAndTheTrainTakesTheOtherWayRefusedWithATrainOnIt()
 	{
 		Game.Level(Scenes.Level);
 		TrainMovement train = GameObject.Find("Train_locomotive_ave_grey").GetComponent<TrainMovement>();
@@ -191,7 +191,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job17_TrafficLightRedForFiveSecondsStopsTrainsOnItsSectionsRefusedWhenRed()
+	public void TrafficLightRedForFiveSecondsStopsTrainsOnItsSectionsRefusedWhenRed()
 	{
 		TrainMovement train = null;
 		Game.Level(() =>
@@ -235,7 +235,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job18_RocksClickLightsOneStickBlowAfterASecondAndFreeTheRailsRefusedWithoutSticks()
+	public void RocksClickLightsOneStickBlowAfterASecondAndFreeTheRailsRefusedWithoutSticks()
 	{
 		TrainMovement train = null;
 		Rocks rocks = null, other = null;
@@ -267,7 +267,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job19_PassengersBoardEveryTwoSecondsAtAStationAClickLetsTheTrainGoRefusedWithoutATrain()
+	public void PassengersBoardEveryTwoSecondsAtAStationAClickLetsTheTrainGoRefusedWithoutATrain()
 	{
 		TrainMovement train = null;
 		TrainstationPickup station = null;

@@ -1,4 +1,4 @@
-// Jobs 20-26 played through the game's code: speed-up pads, portals, cars/barriers/banks, tutorials, the solution
+// Levels played through the game's code: speed-up pads, portals, cars/barriers/banks, tutorials, the solution
 // recorder, the level editor, swipe jump, sounds and texture effects.
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Jobs 1-12 (the menu scene, its shop, films and progress), each run from intro_level as a person would.
+// The menu scene, its shop, films and progress, each run from intro_level as a person would.
 using System;
 using System.IO;
 using System.Linq;
@@ -37,7 +37,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job01_InfoScreenSignsInAndOpensTheMenu()
+	public void InfoScreenSignsInAndOpensTheMenu()
 	{
 		Game.Start("intro_level", () => PlayerPrefs.SetInt("GetGiftTimes", 7));
 		Assert.True(Drew("infogame"));
@@ -50,7 +50,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job02_SevenDayGiftAwardsTheDaysCoinsOnce()
+	public void SevenDayGiftAwardsTheDaysCoinsOnce()
 	{
 		Game.Start("intro_level", () => PlayerPrefs.SetInt("GetGiftTimes", 2));
 		Game.Click("play_entergame");
@@ -69,7 +69,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job03_DailyRewardShowsCardsUntilGo()
+	public void DailyRewardShowsCardsUntilGo()
 	{
 		Game.Start("intro_level", () =>
 		{
@@ -85,7 +85,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job04_MainMenuCoinsMuteHelpPlayShop()
+	public void MainMenuCoinsMuteHelpPlayShop()
 	{
 		Menu(() => new PointsManager("secret_key", "PendingUpdate").AwardPoints(1234567));
 		Assert.True(Game.Shows("1,234,567"));
@@ -112,7 +112,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job05_StaminaCountsDownComesBackAndIsSpent()
+	public void StaminaCountsDownComesBackAndIsSpent()
 	{
 		Levels(() => { PlayerPrefs.SetInt("intents_left", 48); PlayerPrefs.SetString("intentsLeftLastTime", Ago(350)); });
 		Assert.True(Game.Shows("x 48"));
@@ -133,7 +133,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job06_LevelSelectionLocksAlertsAndLoading()
+	public void LevelSelectionLocksAlertsAndLoading()
 	{
 		Levels(() => PlayerPrefs.SetInt("LevelComplete_0_1", 4));
 		Assert.True(Game.Shows("You have 3") && Game.Shows("Modern"));
@@ -153,7 +153,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job07_FilmsGoOnToTheLevelOnAClickOrAtTheirEnd()
+	public void FilmsGoOnToTheLevelOnAClickOrAtTheirEnd()
 	{
 		Levels();
 		Game.Click("levelbg");
@@ -186,7 +186,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job08_ProgressNextLevelWorldSelectionCredits()
+	public void ProgressNextLevelWorldSelectionCredits()
 	{
 		Levels(() => PlayerPrefs.SetInt("LevelComplete_0_1", 4));
 		Game.Click("levelbg", 1);
@@ -212,7 +212,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job09_ShopBuysUnpaidThenPaid()
+	public void ShopBuysUnpaidThenPaid()
 	{
 		Menu();
 		Game.Click("shop");
@@ -239,7 +239,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job10_ExchangeCodeAwardsOrToastsItsError()
+	public void ExchangeCodeAwardsOrToastsItsError()
 	{
 		Menu();
 		var answers = new[] { ("100,5", "兑换成功，获得100金币，获得5点体力"), ("0", "兑换失败，无效的兑换码"), ("-1", "网络错误"), ("-2", "网络故障") };
@@ -254,7 +254,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job11_RankingShowsTheListsOrToastsFailure()
+	public void RankingShowsTheListsOrToastsFailure()
 	{
 		WithServer(() =>
 		{
@@ -276,7 +276,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job12_DownloadedExpansionFileIsLoadedAtStart()
+	public void DownloadedExpansionFileIsLoadedAtStart()
 	{
 		string path = GlobalData.LoadOBBPathmnt + GlobalData.OBBName0, root = path.Split('/')[0];
 		bool existed = Directory.Exists(root);
@@ -294,7 +294,7 @@ public class MenuTests
 		finally { if (existed) File.Delete(path); else Directory.Delete(root, true); }
 	}
 
-	// rules the jobs rest on
+	// rules the menu rests on
 
 	[Fact]
 	public void CoinsWithAWrongSignatureReadZero()
