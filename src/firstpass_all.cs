@@ -111,7 +111,7 @@ public class Rocks : MonoBehaviour
         explotado_del_todo = false;
         deshabilitado = false;
         time_remaining = 0;
-        vias = (Transform[])new UnityScript.Lang.Array(3).ToBuiltin(typeof(Transform));
+        vias = new Transform[3];
         int count = 0;
         foreach (Transform child in transform){
             if(child.tag == "via"){

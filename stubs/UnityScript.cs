@@ -9,10 +9,6 @@ namespace UnityScript.Lang
 	// UnityScript's growable list of objects.
 	public class Array : ArrayList
 	{
-		public Array() { }
-		// As in JavaScript, new Array(n) holds n empty (null) slots.
-		public Array(int length) { for (int i = 0; i < length; i++) Add(null); }
-		public System.Array ToBuiltin(Type type) { return ToArray(type); }
 	}
 
 	public static class UnityBuiltins

@@ -51,8 +51,7 @@ public class Film : MonoBehaviour {
 	}
 
 	public virtual void OnGUI() {
-		float currentTime = Time.realtimeSinceStartup;
-		float dif = currentTime - time_start;
+		float dif = Time.realtimeSinceStartup - time_start;
 		if (dif < 0) {
 			GUI.color = new Color(1, 1, 1, 0);
 		} else if (dif < 2) {

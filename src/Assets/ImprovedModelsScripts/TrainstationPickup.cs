@@ -37,7 +37,7 @@ public class TrainstationPickup : MonoBehaviour{
 			flecha_rect = new Rect(0, 0, Screen.width * 0.12f, Screen.width * 0.12f * flecha_tex.height / flecha_tex.width);
 			start_time = Time.time;
 		}
-		vias = ((Transform[])new UnityScript.Lang.Array(3).ToBuiltin(typeof(Transform)));
+		vias = new Transform[3];
 		int i = 0;
 		time_last_passenger = Time.time;
 		foreach (Transform child in transform) {
@@ -49,12 +49,9 @@ public class TrainstationPickup : MonoBehaviour{
 				high.setDisabled();
 			}
 		}
-		Transform[] vias_enumerator= vias;
-		for (int Via0=0;Via0<vias_enumerator.Length;Via0++)
+		foreach (Transform via in vias)
 		{
-			Transform via= vias_enumerator[Via0];
-			Railway_1x1 ri = null;
-			ri = ((Railway_1x1)via.GetComponent(typeof(Railway_1x1)));
+			Railway_1x1 ri = (Railway_1x1)via.GetComponent(typeof(Railway_1x1));
 			ri.setSemaforo(null);
 			ri.setFrenando(false);
 		}
@@ -64,7 +61,7 @@ public class TrainstationPickup : MonoBehaviour{
 		GameObject p;
 		float mx;
 		float mz;
-		passenger_queue= ((GameObject[,]) System.Array.CreateInstance(typeof(GameObject), new int[]{4, 3}));
+		passenger_queue= new GameObject[4, 3];
 		//instanciar personas
 		
 		for (color=0; color<num_passengers.Length; color++)
@@ -76,7 +73,7 @@ public class TrainstationPickup : MonoBehaviour{
 				mx = (-n * 1.5f + 4);	
 				mz = (color * 2 -3);
 				p.transform.position = new Vector3(transform.position.x + mz * Mathf.Cos(Mathf.Deg2Rad * transform.rotation.eulerAngles.y) + mx * Mathf.Sin(Mathf.Deg2Rad * transform.rotation.eulerAngles.y), 1.602107f, transform.position.z + mx * Mathf.Cos(Mathf.Deg2Rad * transform.rotation.eulerAngles.y) + mz * Mathf.Sin(Mathf.Deg2Rad * transform.rotation.eulerAngles.y));			
-				passenger_queue.SetValue(p, color, n);
+				passenger_queue[color, n] = p;
 			}
 		}
 		solutionRecorder = ((SolutionRecorder)GameObject.Find("Main Camera").GetComponent(typeof(SolutionRecorder)));
@@ -166,12 +163,9 @@ public class TrainstationPickup : MonoBehaviour{
 		}
 	}
 	public virtual void setFrenando (bool fr ){
-		Transform[] vias_enumerator= vias;
-		for (int Via1=0;Via1<vias_enumerator.Length;Via1++)
+		foreach (Transform via in vias)
 		{
-			Transform via= vias_enumerator[Via1];
-			Railway_1x1 ri = null;
-			ri = ((Railway_1x1)via.GetComponent(typeof(Railway_1x1)));
+			Railway_1x1 ri = (Railway_1x1)via.GetComponent(typeof(Railway_1x1));
 			ri.setFrenando(fr);
 		}
 	}

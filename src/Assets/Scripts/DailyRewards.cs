@@ -49,10 +49,9 @@ public class DailyRewards : MonoBehaviour {
 		box = new Rect[total];
 		box_title = new Rect[total];
 		box_footer = new Rect[total];
-		int i = default(int);
-		float box_left_posY = Screen.width * 0.04f;
-		for (i = 0; i < total; i++) {
-			box[i] = new Rect(box_left_posY + Screen.width / (total + 1) * i * 1.1f, Screen.height * 0.33f, (float)(Screen.width / total), Screen.height * 0.33f);
+		float box_left_posX = Screen.width * 0.04f;
+		for (int i = 0; i < total; i++) {
+			box[i] = new Rect(box_left_posX + Screen.width / (total + 1) * i * 1.1f, Screen.height * 0.33f, Screen.width / total, Screen.height * 0.33f);
 			box_title[i] = new Rect(box[i].x, box[i].yMin * 0.9f, box[i].width, Screen.height * 0.1f);
 			box_footer[i] = new Rect(box[i].x, box[i].y, box[i].width, box[i].height);
 		}
@@ -97,8 +96,7 @@ public class DailyRewards : MonoBehaviour {
 			GUI.depth = -1;
 			fillFondoNegro();
 			int total = daily_coins_reward.Length;
-			int i = default(int);
-			for (i = 0; i < total; i++) {
+			for (int i = 0; i < total; i++) {
 				if (i > current_dia) GUI.color = new Color(0.6f, 0.6f, 0.6f);
 				GUI.DrawTexture(box[i], card_coins, ScaleMode.ScaleToFit);
 				MainMenu.default_anchor = TextAnchor.MiddleCenter;
@@ -115,10 +113,9 @@ public class DailyRewards : MonoBehaviour {
 			return;
 		}
 		Color auxCol = GUI.color;
-		GUI.color = (Color.black);
-		float alpha = 0.9f;
+		GUI.color = Color.black;
 		Color overlayColor = GUI.color;
-		overlayColor.a = alpha;
+		overlayColor.a = 0.9f;
 		GUI.color = overlayColor;
 		GUI.DrawTexture(this.fullWindowRect, this.textoverlay, ScaleMode.StretchToFill);
 		GUI.color = auxCol;

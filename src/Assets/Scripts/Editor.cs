@@ -27,9 +27,7 @@ public class Editor : MonoBehaviour {
 
 	public virtual void Update() {
 		RaycastHit hit;
-		hit = default(RaycastHit);
 		int layersMask = 1 << 9;
-		int i = default(int);
 		if (Input.GetMouseButtonDown(0)) {
 			Ray ray = camera.ScreenPointToRay(Input.mousePosition);
 			if (Physics.Raycast(ray, out hit, Mathf.Infinity, layersMask)) {
@@ -39,9 +37,9 @@ public class Editor : MonoBehaviour {
 				}
 			}
 		}
-		for (i = 0; i < Input.touchCount; i++) {
+		for (int i = 0; i < Input.touchCount; i++) {
 			if (Input.GetTouch(i).phase == TouchPhase.Began) {
-				Ray ray = camera.ScreenPointToRay(((Vector3)(Input.GetTouch(i).position)));
+				Ray ray = camera.ScreenPointToRay(Input.GetTouch(i).position);
 				if (Physics.Raycast(ray, out hit, Mathf.Infinity, layersMask) && hit.transform.tag == "via") {
 					hit.transform.renderer.material.SetColor("_TintColor", new Color(1, 0, 0, 1));
 					highlight.transform.position = hit.transform.position;
@@ -52,29 +50,28 @@ public class Editor : MonoBehaviour {
 	}
 
 	public virtual void OnGUI() {
-		int i = default(int);
-		for (i = 0; i < vias_tex.Length; i++) if (GUI.Button(new Rect(10, 10 + i * 50, 50, 50), vias_tex[i])) UnityEngine.Object.Instantiate(((UnityEngine.Object)(vias[i])), new Vector3(0, 0.3421212f, 0), Quaternion.Euler((float)(270), 0, 0));
+		for (int i = 0; i < vias_tex.Length; i++) if (GUI.Button(new Rect(10, 10 + i * 50, 50, 50), vias_tex[i])) UnityEngine.Object.Instantiate(vias[i], new Vector3(0, 0.3421212f, 0), Quaternion.Euler(270, 0, 0));
 		if (selected != null) {
 			if (GUI.Button(new Rect(60, 10, 50, 20), "left")) {
-				moveTo(selected.position.x + (5), selected.position.z);
+				moveTo(selected.position.x + 5, selected.position.z);
 				highlight.transform.position = selected.position;
 			}
 			if (GUI.Button(new Rect(120, 40, 50, 20), "right")) {
-				float newPos = selected.position.x - (5);
+				float newPos = selected.position.x - 5;
 				Vector3 pos = selected.position;
 				pos.x = newPos;
 				selected.position = pos;
 				highlight.transform.position = selected.position;
 			}
 			if (GUI.Button(new Rect(120, 10, 50, 20), "up")) {
-				float newPos = selected.position.z - (5);
+				float newPos = selected.position.z - 5;
 				Vector3 pos = selected.position;
 				pos.z = newPos;
 				selected.position = pos;
 				highlight.transform.position = selected.position;
 			}
 			if (GUI.Button(new Rect(60, 40, 50, 20), "down")) {
-				float newPos = selected.position.z + (5);
+				float newPos = selected.position.z + 5;
 				Vector3 pos = selected.position;
 				pos.z = newPos;
 				selected.position = pos;
@@ -105,11 +102,10 @@ public class Editor : MonoBehaviour {
 		if (selected.name.StartsWith("Railway_2x2_curve", System.StringComparison.Ordinal)) {
 			float offX = 0;
 			float offZ = 0;
-			float rot = 0;
-			rot = Mathf.Round(selected.rotation.eulerAngles.y);
-			for (; rot < 0; rot = (rot + 360)) {
+			float rot = Mathf.Round(selected.rotation.eulerAngles.y);
+			for (; rot < 0; rot = rot + 360) {
 			}
-			for (; rot >= 360; rot = (rot - 360)) {
+			for (; rot >= 360; rot = rot - 360) {
 			}
 			if (rot == 0) {
 				offX = 2.526f;
@@ -124,11 +120,11 @@ public class Editor : MonoBehaviour {
 				offX = 2.481f;
 				offZ = 2.526f;
 			}
-			float newX = round(x - (offX)) + (offX);
+			float newX = round(x - offX) + offX;
 			Vector3 pos = selected.position;
 			pos.x = newX;
 			selected.position = pos;
-			float newZ = round(z - (offZ)) + (offZ);
+			float newZ = round(z - offZ) + offZ;
 			pos = selected.position;
 			pos.z = newZ;
 			selected.position = pos;
@@ -145,20 +141,15 @@ public class Editor : MonoBehaviour {
 	}
 
 	public static float roundAngle(float input) {
-		float output;
-		output = default(float);
-		output = (90 * Mathf.Round((input / 90)));
-		for (; output < 0; output = (output + 360)) {
+		float output = 90 * Mathf.Round(input / 90);
+		for (; output < 0; output = output + 360) {
 		}
-		for (; output >= 360; output = (output - 360)) {
+		for (; output >= 360; output = output - 360) {
 		}
 		return output;
 	}
 
 	public virtual float round(float input) {
-		float output;
-		output = default(float);
-		output = (snapValue * Mathf.Round((input / snapValue)));
-		return output;
+		return snapValue * Mathf.Round(input / snapValue);
 	}
 }

@@ -125,20 +125,17 @@ public class FilmFinal : MonoBehaviour
         this.updatePostal(0);
         iTween.ValueTo(this.gameObject, new Boo.Lang.Hash {{"from", 0f},{"to", 1f},{"onupdate", "updatePostal"},{"time", 1},{"oncomplete", "postalAnimComplete"},{"easetype", "easeOutCubic"}});
         this.updatePersonatjes(0);
-        return;
     }
     
     public virtual void postalAnimComplete ()
     {
         this.updatePostal(1);
         iTween.ValueTo(this.gameObject, new Boo.Lang.Hash {{"from", 0f},{"to", 1f},{"onupdate", "updatePersonatjes"},{"time", 2f},{"easetype", "easeOutCubic"}});
-        return;
     }
     
     public virtual void updatePersonatjes (float val)
     {
         this.personatjes_pos = val;
-        return;
     }
     
     public virtual void updatePostal (float val)
@@ -146,7 +143,6 @@ public class FilmFinal : MonoBehaviour
         this.angle = (this.max_angle - this.min_angle) * val + this.min_angle;
         this.alpha = val;
         this.scale = (1 - val) * 2 + 1;
-        return;
     }
     
     public virtual void Update ()
@@ -155,7 +151,6 @@ public class FilmFinal : MonoBehaviour
         {
             this.finalizar();
         }
-        return;
     }
     
     public virtual void OnGUI ()
@@ -255,25 +250,22 @@ public class FilmFinal : MonoBehaviour
                 GUI.color = Color.white;
             }
         }
-        float gui_alpha = this.alpha;
         Color temp_color = GUI.color;
-        temp_color.a = gui_alpha;
+        temp_color.a = this.alpha;
         GUI.color = temp_color;
         GUI.matrix = Matrix4x4.TRS(new Vector3(UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 2, 0), Quaternion.identity, Vector3.one)
-        * Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(this.angle * 180 / 3.1415927f, new Vector3(0, 0, 1)), Vector3.one * this.scale);
+        * Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(this.angle * 180 / Mathf.PI, new Vector3(0, 0, 1)), Vector3.one * this.scale);
         GUI.DrawTexture(this.rect_image, this.background);
         GUI.matrix = Matrix4x4.TRS(new Vector3((1 - this.personatjes_pos) * (UnityEngine.Screen.width - this.pers6_rect.xMin), 0, 0), Quaternion.identity, Vector3.one);
-        gui_alpha = this.personatjes_pos;
         temp_color = GUI.color;
-        temp_color.a = gui_alpha;
+        temp_color.a = this.personatjes_pos;
         GUI.color = temp_color;
         GUI.DrawTexture(this.pers4_rect, this.personaje4);
         GUI.DrawTexture(this.pers6_rect, this.personaje6);
         GUI.DrawTexture(this.pers5_rect, this.personaje5);
         GUI.matrix = Matrix4x4.TRS(new Vector3((1 - this.personatjes_pos) * (-this.pers1_rect.xMin - this.pers1_rect.width), 0, 0), Quaternion.identity, Vector3.one);
-        gui_alpha = this.personatjes_pos;
         temp_color = GUI.color;
-        temp_color.a = gui_alpha;
+        temp_color.a = this.personatjes_pos;
         GUI.color = temp_color;
         GUI.DrawTexture(this.pers1_rect, this.personaje1);
         GUI.DrawTexture(this.pers3_rect, this.personaje3);
@@ -281,23 +273,20 @@ public class FilmFinal : MonoBehaviour
         GUI.matrix = Matrix4x4.identity;
         if (show_texto1)
         {
-            gui_alpha = alpha_text;
             temp_color = GUI.color;
-            temp_color.a = gui_alpha;
+            temp_color.a = alpha_text;
             GUI.color = temp_color;
             GUI.DrawTexture(this.bocadillo_rect, this.bocadillo_tex);
             FilmFinal.showLabel(this.bocadillo_rect.x, this.bocadillo_rect.y, this.bocadillo_rect.width, this.bocadillo_rect.height * 0.68f, 40, LocaleManager.getLiteral(this.texto1));
         }
         else if (show_texto2)
         {
-            gui_alpha = alpha_text;
             temp_color = GUI.color;
-            temp_color.a = gui_alpha;
+            temp_color.a = alpha_text;
             GUI.color = temp_color;
             GUI.DrawTexture(this.bocadillo2_rect, this.bocadillo2_tex);
             FilmFinal.showLabel(this.bocadillo2_rect.x, this.bocadillo2_rect.y, this.bocadillo2_rect.width, this.bocadillo2_rect.height * 0.68f, 40, LocaleManager.getLiteral(this.texto2));
         }
-        return;
     }
     
     public virtual void finalizar ()
@@ -315,16 +304,14 @@ public class FilmFinal : MonoBehaviour
         {
             MainMenu.loadLevel();
         }
-        return;
     }
     public static void showLabel (float x, float y, float w, float h, float fs, string text)
     {
-        GUIStyle gs = null;
-        gs = new GUIStyle();
+        GUIStyle gs = new GUIStyle();
         gs.normal.textColor = Color.white;
         gs.alignment = FilmFinal.default_anchor;
         gs.wordWrap = true;
-        float scaled_size = ((fs / 80f) * ((Screen.width + 0) / 800f));
+        float scaled_size = ((fs / 80f) * (Screen.width / 800f));
         Rect rect = new Rect(x / scaled_size, y / scaled_size, w / scaled_size, h / scaled_size);
         Matrix4x4 temp_matrix = GUI.matrix;
         GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, Vector3.one * scaled_size);

@@ -25,7 +25,6 @@ public class HighlightPlane : MonoBehaviour
         this.grey = new Color(0.2f, 0.2f, 0.2f, 0.7f);
         this.default_color = new Color(0.96f, 0.35f, 0f, 0.85f);
         this.renderer.material.SetColor("_TintColor", this.default_color);
-        return;
     }
     
     public virtual void Start ()
@@ -34,7 +33,6 @@ public class HighlightPlane : MonoBehaviour
         {
             HighlightPlane.error_clip = ((AudioClip)Resources.Load("Audio/error", typeof(AudioClip)));
         }
-        return;
     }
     
     public virtual void Update ()
@@ -81,13 +79,11 @@ public class HighlightPlane : MonoBehaviour
                 }
             }
         }
-        return;
     }
     
     public virtual void debug ()
     {
         Debug.Log("high = " + this.is_enabled + " " + this.renderer.material.GetColor("_TintColor"));
-        return;
     }
     
     public virtual void setError ()
@@ -96,7 +92,6 @@ public class HighlightPlane : MonoBehaviour
         this.time_click = 0.2f;
         this.animacion = true;
         AudioSource.PlayClipAtPoint(HighlightPlane.error_clip, this.transform.position);
-        return;
     }
     
     public virtual void setClick ()
@@ -105,14 +100,12 @@ public class HighlightPlane : MonoBehaviour
         this.time_click = 0.2f;
         this.animacion = true;
         AudioSource.PlayClipAtPoint(this.click_clip, this.transform.position);
-        return;
     }
     
     public virtual void setDisabled ()
     {
         this.renderer.material.SetColor("_TintColor", this.grey);
         this.is_enabled = false;
-        return;
     }
     
     public virtual void setEnabled ()
@@ -126,7 +119,6 @@ public class HighlightPlane : MonoBehaviour
             this.is_enabled = true;
         }
         this.renderer.material.SetColor("_TintColor", this.default_color);
-        return;
     }
     
     public virtual void blink ()
@@ -134,7 +126,6 @@ public class HighlightPlane : MonoBehaviour
         Debug.Log("blink.......");
         this.is_blinking = true;
         this.blink_time = Time.time;
-        return;
     }
     
 }

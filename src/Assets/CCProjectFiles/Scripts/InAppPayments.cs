@@ -31,7 +31,7 @@ public class InAppPayments : MonoBehaviour
 
 	private Rect rect_mainBg;
 
-	private Texture tex_level_complete;
+	private Texture tex_shop_buy;
 
 	private Texture tex_backbutton;
 
@@ -600,10 +600,10 @@ public class InAppPayments : MonoBehaviour
 		Debug.Log("show pay success ui");
 		butstyle.normal.background = (Texture2D)tex_successbg;
 		GUI.Box(rect_successbg, string.Empty, butstyle);
-		MainMenu.showLabel((float)Screen.width * 0.21f, (float)Screen.height * 0.12f, (float)Screen.width * 0.6f, (float)Screen.height * 0.3f, 90, LocaleManager.getLiteral("PAY_SUCCESSWORDS"));
-		MainMenu.showLabel((float)Screen.width * 0.13f, (float)Screen.height * 0.31f, (float)Screen.width * 0.4f, (float)Screen.height * 0.2f, 50, LocaleManager.getLiteral("PAY_SUCCESSCONTENT0"));
-		MainMenu.showLabel((float)Screen.width * 0.137f, (float)Screen.height * 0.43f, (float)Screen.width * 0.4f, (float)Screen.height * 0.2f, 50, LocaleManager.getLiteral("PAY_SUCCESSCONTENT1"));
-		MainMenu.showLabel((float)Screen.width * 0.13f, (float)Screen.height * 0.5f, (float)Screen.width * 0.7f, (float)Screen.height * 0.2f, 50, LocaleManager.getLiteral("PAY_SUCCESSCONTENT2"));
+		MainMenu.showLabel(Screen.width * 0.21f, Screen.height * 0.12f, Screen.width * 0.6f, Screen.height * 0.3f, 90, LocaleManager.getLiteral("PAY_SUCCESSWORDS"));
+		MainMenu.showLabel(Screen.width * 0.13f, Screen.height * 0.31f, Screen.width * 0.4f, Screen.height * 0.2f, 50, LocaleManager.getLiteral("PAY_SUCCESSCONTENT0"));
+		MainMenu.showLabel(Screen.width * 0.137f, Screen.height * 0.43f, Screen.width * 0.4f, Screen.height * 0.2f, 50, LocaleManager.getLiteral("PAY_SUCCESSCONTENT1"));
+		MainMenu.showLabel(Screen.width * 0.13f, Screen.height * 0.5f, Screen.width * 0.7f, Screen.height * 0.2f, 50, LocaleManager.getLiteral("PAY_SUCCESSCONTENT2"));
 		butstyle.normal.background = (Texture2D)tex_buttonBack;
 		if (GUI.Button(rect_buttonBack, string.Empty, butstyle))
 		{
@@ -633,7 +633,7 @@ public class InAppPayments : MonoBehaviour
 		else if (is_enabled)
 		{
 			GUI.color = new Color(0f, 0f, 0f, 0.7f);
-			GUI.DrawTexture(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height), tex_background, ScaleMode.StretchToFill);
+			GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), tex_background, ScaleMode.StretchToFill);
 			GUI.color = Color.white;
 			if (!response_received)
 			{
@@ -653,7 +653,7 @@ public class InAppPayments : MonoBehaviour
 							requestPurchase(ProductsList[index].name_id);
 						}
 					}
-					butstyle.normal.background = (Texture2D)tex_level_complete;
+					butstyle.normal.background = (Texture2D)tex_shop_buy;
 					if (GUI.Button(rectBtns[index], string.Empty, butstyle))
 					{
 					}
@@ -688,11 +688,11 @@ public class InAppPayments : MonoBehaviour
 	public virtual void Start()
 	{
 		AndroidManager.GetInstance().CallJavaTile();
-		rect_mainBg = new Rect(0f, 0f, (float)Screen.width, (float)Screen.height);
+		rect_mainBg = new Rect(0f, 0f, Screen.width, Screen.height);
 		retrieveInAppPrices();
 		restorePurchases();
 		butstyle = new GUIStyle();
-		tex_level_complete = (Texture)Resources.Load("Buttons/shop_buy");
+		tex_shop_buy = (Texture)Resources.Load("Buttons/shop_buy");
 		tex_backbutton = (Texture)Resources.Load("Buttons/back");
 		tex_background = (Texture)Resources.Load("Textures/blackBackGround");
 		tex_successbg = (Texture)Resources.Load("Textures/pause_bg");
