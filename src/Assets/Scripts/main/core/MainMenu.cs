@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using Umeng;
 using System.Collections; //Needed to use i-tween with C#.
@@ -175,13 +174,13 @@ public partial class MainMenu : MonoBehaviour {
 	[System.NonSerialized]static public bool mERA_buttons_openLeft = false;
 	[System.NonSerialized]static public bool mERA_buttons_openRight = false;
 	[System.NonSerialized]static public int mERA_State = 0;
-	[System.NonSerialized]static object mERA_buttons_buycoins = false;
-	[System.NonSerialized]static object mERA_buttons_unlockworld = false;
+	[System.NonSerialized]static bool mERA_buttons_buycoins = false;
+	[System.NonSerialized]static bool mERA_buttons_unlockworld = false;
 	[System.NonSerialized]
 	static bool alerta_result = false;
 	[System.NonSerialized]static bool alerta_waiting = false;
 	
-	object rect_openNewWorld_alertBg;
+	Rect rect_openNewWorld_alertBg;
 	
 	[System.NonSerialized]
 	static public int WillOpenWorldIndex = 0;
@@ -224,11 +223,11 @@ public partial class MainMenu : MonoBehaviour {
 	private string obb2 = GlobalData.OBBName2;
 	private string obb3 = GlobalData.OBBName3;
 	
-	private object mainpath0;
-	private object mainpath1;
-	private object mainpath2;
-	private object mainpath3;
-	private object expPath;
+	private string mainpath0;
+	private string mainpath1;
+	private string mainpath2;
+	private string mainpath3;
+	private string expPath;
 	
 	#region 新添加的变化数值
 	private Texture tex_leftTopBg;
@@ -333,8 +332,7 @@ public partial class MainMenu : MonoBehaviour {
 
 	public static Rect GetRealRect(float x, float y, float width, float height)
 	{
-		Rect rect = new Rect(x*m_fScaleWidth,y*m_fScaleHeight,width*m_fScaleWidth,height*m_fScaleHeight);
-		return rect;
+		return new Rect(x*m_fScaleWidth,y*m_fScaleHeight,width*m_fScaleWidth,height*m_fScaleHeight);
 	}
 
 	public string getTipWords()
@@ -451,17 +449,17 @@ public partial class MainMenu : MonoBehaviour {
 		mainpath1 = expPath + obb1;
 		mainpath2 = expPath + obb2;
 		mainpath3 = expPath + obb3;
-		if(System.IO.File.Exists((string)(mainpath0))&& PlayerPrefs.GetInt("LoadComplete0",0) == 1){
-			StartCoroutine(DownloadObb0.OnLoadAssetBundle((string)(mainpath0)));
+		if(System.IO.File.Exists(mainpath0)&& PlayerPrefs.GetInt("LoadComplete0",0) == 1){
+			StartCoroutine(DownloadObb0.OnLoadAssetBundle(mainpath0));
 		}
-		if(System.IO.File.Exists((string)(mainpath1))&& PlayerPrefs.GetInt("LoadComplete1",0) == 1){
-			StartCoroutine(DownloadObb0.OnLoadAssetBundle((string)(mainpath1)));
+		if(System.IO.File.Exists(mainpath1)&& PlayerPrefs.GetInt("LoadComplete1",0) == 1){
+			StartCoroutine(DownloadObb0.OnLoadAssetBundle(mainpath1));
 		}
-		if(System.IO.File.Exists((string)(mainpath2))&& PlayerPrefs.GetInt("LoadComplete2",0) == 1){
-			StartCoroutine(DownloadObb0.OnLoadAssetBundle((string)(mainpath2)));
+		if(System.IO.File.Exists(mainpath2)&& PlayerPrefs.GetInt("LoadComplete2",0) == 1){
+			StartCoroutine(DownloadObb0.OnLoadAssetBundle(mainpath2));
 		}
-		if(System.IO.File.Exists((string)(mainpath3))&& PlayerPrefs.GetInt("LoadComplete3",0) == 1){
-			StartCoroutine(DownloadObb0.OnLoadAssetBundle((string)(mainpath3)));
+		if(System.IO.File.Exists(mainpath3)&& PlayerPrefs.GetInt("LoadComplete3",0) == 1){
+			StartCoroutine(DownloadObb0.OnLoadAssetBundle(mainpath3));
 		}
 		
 		mile_separator = LocaleManager.getLiteral("mile_separator");
@@ -637,8 +635,6 @@ public partial class MainMenu : MonoBehaviour {
 		
 		rect_levels = GetRealRect(0,0,1,1);
 		
-		float rw = 0.1f;
-		
 		rect_bg = GetRealRect(128,72,1024,672);			//装饰东西的背景
 		rect_alertBg = GetRealRect(344,175,604,361);	//解锁警告信息背景框
 		rect_openNewWorld_alertBg = GetRealRect(325,154,650,361);
@@ -755,8 +751,6 @@ public partial class MainMenu : MonoBehaviour {
 		} 
 		
 		
-		System.DateTime today;
-		today = System.DateTime.Now;
 		string todaystring = "time_"+System.DateTime.Now.Month+"_"+System.DateTime.Now.Day;
 		int ishadgottoday = PlayerPrefs.GetInt(todaystring,0);
 		
@@ -828,7 +822,7 @@ public partial class MainMenu : MonoBehaviour {
 		if(currentLevel == 0)
 		{
 			currentLevel = 1;
-		}else if(currentLevel < 24)
+		}else if(currentLevel < LevelSelection.LevelCount[worldId])
 		{
 			currentLevel++;
 		}
@@ -847,8 +841,6 @@ public partial class MainMenu : MonoBehaviour {
 
 	public void getTodayGift()
 	{
-		System.DateTime today;
-		today = System.DateTime.Now;
 		string thisday = "time_"+System.DateTime.Now.Month+"_"+System.DateTime.Now.Day;
 		PlayerPrefs.SetInt(thisday,1);
 		
@@ -1118,16 +1110,16 @@ public partial class MainMenu : MonoBehaviour {
 	{
 		if( intents_left < DefaultIntentsLeft && AndroidManager.SurplusTime>=0)
 		{
-			int hours = (int) Mathf.Floor((AndroidManager.SurplusTime)/60);
-			int seconds = (int) Mathf.Floor(AndroidManager.SurplusTime - hours*60);
+			int minutes = (int) Mathf.Floor((AndroidManager.SurplusTime)/60);
+			int seconds = (int) Mathf.Floor(AndroidManager.SurplusTime - minutes*60);
 			
 			string InfoTips = "";
 			
 			if(seconds >= 10)
 			{
-				InfoTips = ""+hours+":"+seconds;
+				InfoTips = ""+minutes+":"+seconds;
 			}else{
-				InfoTips = ""+hours+":"+"0"+seconds;
+				InfoTips = ""+minutes+":"+"0"+seconds;
 			}
 			
 			default_anchor = TextAnchor.MiddleLeft;
@@ -1223,11 +1215,6 @@ public partial class MainMenu : MonoBehaviour {
 	
 	public void showCoins()
 	{
-		bool show_feature = true;
-		float pos = 0.62f;
-		
-		int num = 0;
-		
 		if (!LevelSelection.usesCoins)
 			return;
 		
@@ -1253,7 +1240,6 @@ public partial class MainMenu : MonoBehaviour {
 		
 		float dif = Time.realtimeSinceStartup - time_start;
 		float new_alpha = 1;
-		float alpha_relation = 1;
 		Vector3 vec;
 		
 		if(InAppPayments.is_enabled)
@@ -1794,8 +1780,6 @@ public partial class MainMenu : MonoBehaviour {
 				waiting_result = false;
 				if (state == 2)
 				{
-					System.DateTime today;
-					today = System.DateTime.Now;
 					string todaystring = "time_"+System.DateTime.Now.Month+"_"+System.DateTime.Now.Day;
 					int ishadgottoday = PlayerPrefs.GetInt(todaystring,0);
 					
@@ -1825,7 +1809,6 @@ public partial class MainMenu : MonoBehaviour {
 		
 		Rect r;
 		Vector3 vec;
-		float off;
 		bw = 0.9f * bw_w;
 		
 		bh = 0.9f*bw*tex_worlds[0].height/tex_worlds[0].width;
@@ -1839,7 +1822,6 @@ public partial class MainMenu : MonoBehaviour {
 			
 			vec = new Vector3((bw+bm)*(i-1),0,0);
 			r = new Rect(Screen.width/2+vec.x+scrollOffset+scrollCurrent-bw/2, Screen.height*0.55f-bw/2,bw,bh);
-			off = bw_w-bw;
 			
 			int cval = i;
 			int lockit =0;
@@ -1869,8 +1851,8 @@ public partial class MainMenu : MonoBehaviour {
 				{
 					buttonstyle.normal.background = (Texture2D)tex_level_blocked;
 					
-					int rlyy = LevelSelection.IsReleased(i,1);
-					if (!isWorldUnlocked(i) || rlyy != 0)
+					int unreleased = LevelSelection.IsReleased(i,1);
+					if (!isWorldUnlocked(i) || unreleased != 0)
 					{
 						buttonstyle.normal.background = (Texture2D)tex_unlock;
 					}
@@ -1931,10 +1913,6 @@ public partial class MainMenu : MonoBehaviour {
 			GUI.matrix = Matrix4x4.identity;
 		
 		GUI.color = new Color(1f, 1f, 1f, alpha);
-		float bww = Screen.width*0.09f;
-		float bhh = Screen.height*0.03f;
-		
-		Rect back_rect = new Rect(bhh,Screen.height-bhh-bww*0.9f,bww*1.5f,bww);
 	}
 	
 	public bool isWorldUnlocked(int num){
@@ -1950,7 +1928,7 @@ public partial class MainMenu : MonoBehaviour {
 	public IEnumerator  drawLevelSelection()
 	{
 		world_unlocked = isWorldUnlocked(currentWorld);
-		int num,i;
+		int i;
 		
 		levelbuttonstyle.padding.top = (int)(bh*0.3f);
 		levelbuttonstyle.padding.right = (int)(bw*0.2f); 
@@ -2243,7 +2221,7 @@ public partial class MainMenu : MonoBehaviour {
 			textstyle.wordWrap = true;
 		}
 		textstyle.alignment = default_anchor;
-		float new_scale = ((float)Screen.width + 0)/800.0f * (fs/80.0f);
+		float new_scale = Screen.width/800.0f * (fs/80.0f);
 		Rect rect = new Rect(x/new_scale, y/new_scale, w/new_scale, h/new_scale);
 		Matrix4x4 matrix = GUI.matrix;
 		GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, Vector3.one * new_scale);	
@@ -2443,20 +2421,12 @@ public partial class MainMenu : MonoBehaviour {
 			scrollDest = -currentWorld*(bw_w+bm);
 			unlocking_level = currentWorld;
 		}
-
-		float aw = Screen.width*0.1f;
-		float am = Screen.height*0.05f;
-		Rect backRect = new Rect(Screen.width-am-aw,Screen.height-am-aw,aw,aw);
 	}
 	
 	public void showHelp()
 	{
 		GUI.DrawTexture(GetRealRect(240,110,850,540),tex_help);
 		Rect haccept;
-		float w, h;
-		
-		w = Screen.width*0.17f;
-		h = w;
 		
 		buttonstyle.normal.background = (Texture2D)tex_backbutton;
 		haccept = GetRealRect(20,610,140,94);
@@ -2474,10 +2444,6 @@ public partial class MainMenu : MonoBehaviour {
 	{
 		GUI.DrawTexture(GetRealRect(260,130,760,500),tex_about);
 		Rect haccept;
-		float w, h;
-		
-		w = Screen.width*0.17f;
-		h = w;
 		
 		buttonstyle.normal.background = (Texture2D)tex_backbutton;
 		haccept = GetRealRect(540,520,173,95);
@@ -2589,13 +2555,12 @@ public partial class MainMenu : MonoBehaviour {
 		{
 			GUI.enabled = true;
 			buttonstyle.normal.background = (Texture2D)tex_alertbg;
-			if((bool)mERA_buttons_unlockworld)
-				GUI.Box((Rect)rect_openNewWorld_alertBg,"",buttonstyle);
+			if(mERA_buttons_unlockworld)
+				GUI.Box(rect_openNewWorld_alertBg,"",buttonstyle);
 			else
 				GUI.Box(rect_alertBg,"",buttonstyle);
 			
-			float exceed = 0.2f;
-			if((bool)mERA_buttons_unlockworld)
+			if(mERA_buttons_unlockworld)
 				showLabel(Screen.width*0.27f,Screen.height*0.26f,Screen.width*0.48f,Screen.height*0.30f,70,alerta_text);
 			else
 				showLabel(Screen.width*0.29f,Screen.height*0.26f,Screen.width*0.42f,Screen.height*0.30f,70,alerta_text);
@@ -2662,7 +2627,7 @@ public partial class MainMenu : MonoBehaviour {
 						closeAlerta();
 					}
 				} 
-				else if((bool)mERA_buttons_unlockworld){
+				else if(mERA_buttons_unlockworld){
 					buttonstyle.normal.background = (Texture2D)tex_addcoins;
 					if (GUI.Button(rect_ok,"",buttonstyle))
 					{
@@ -2763,7 +2728,7 @@ public partial class MainMenu : MonoBehaviour {
 						closeAlerta();
 						mERA_buttons_openRight = false;
 					}
-				} else if ((bool)mERA_buttons_buycoins)
+				} else if (mERA_buttons_buycoins)
 				{
 					buttonstyle.normal.background = (Texture2D)tex_addcoins;
 					if (GUI.Button(rect_ok,"",buttonstyle))
