@@ -119,10 +119,8 @@ public class Rocks : MonoBehaviour
                 count++;
             }
         }
-        Railway_1x1 rail;
-        foreach (Transform ua in vias){
-            rail = null;
-            rail = ua.GetComponent<Railway_1x1>();
+        foreach (Transform via in vias){
+            Railway_1x1 rail = via.GetComponent<Railway_1x1>();
             rail.setSemaforo(null);
             rail.setFrenando(true); 
         }
@@ -198,10 +196,8 @@ public class Rocks : MonoBehaviour
     }
         
     public virtual void setFrenando( bool fr ) {
-        Railway_1x1 rail;
-        foreach (Transform ua in vias){
-            rail = null;
-            rail = ua.GetComponent<Railway_1x1>();
+        foreach (Transform via in vias){
+            Railway_1x1 rail = via.GetComponent<Railway_1x1>();
             rail.setFrenando(fr);
         }
     }
@@ -457,16 +453,14 @@ public class SolutionRecorder : MonoBehaviour
         if(Input.GetKey(KeyCode.P)){
             PlaySolution();
             if(recordedSolutionClicks.Count > 0){
-                SolutionClickXML pos = null;
-                pos = recordedSolutionClicks[0] as SolutionClickXML;
-                print("Playing solution with: "+recordedSolutionClicks.Count+"Next click:"+pos.time);
+                SolutionClickXML click = recordedSolutionClicks[0] as SolutionClickXML;
+                print("Playing solution with: "+recordedSolutionClicks.Count+"Next click:"+click.time);
             }
         }
         
         if(isPlayingSolution && nextXMLClickIndex < recordedSolutionClicks.Count){
             solutionTime += Time.deltaTime;
-            SolutionClickXML nextSolutionClick = null;
-            nextSolutionClick = recordedSolutionClicks[nextXMLClickIndex] as SolutionClickXML;
+            SolutionClickXML nextSolutionClick = recordedSolutionClicks[nextXMLClickIndex] as SolutionClickXML;
             if(solutionTime > nextSolutionClick.time){
                 nextXMLClickIndex++;
                 SearchAndApplyRecordedClickOnClickableElement(nextSolutionClick);
@@ -550,8 +544,7 @@ public class SolutionRecorder : MonoBehaviour
     
     public virtual void AddClick(string gameObjectName, Vector3 pos3D, float tapTime) {
         if(!isPlayingSolution){
-            SolutionClickXML p = null;
-            p = new SolutionClickXML();
+            SolutionClickXML p = new SolutionClickXML();
             p.position = pos3D;
             p.time = tapTime;
             p.gameObjectName = gameObjectName;
@@ -562,20 +555,19 @@ public class SolutionRecorder : MonoBehaviour
     public virtual void WriteXMLSolution() {
         written = true;
         print("Writing XML Solution");
-        XMLWriter writer;
-        writer = (XMLWriter)GetComponent(typeof(XMLWriter));
+        XMLWriter writer = (XMLWriter)GetComponent(typeof(XMLWriter));
         writer.StartDocument("SolutionsXML/"+Application.loadedLevelName);
         writer.WriteStartElement("Solution");
         int i;
-        SolutionClickXML pos = null;
+        SolutionClickXML click = null;
         for(i=0;i < solutionClicks.Count;i++){
-            pos = solutionClicks[i] as SolutionClickXML;
+            click = solutionClicks[i] as SolutionClickXML;
             xmlWriter.WriteStartElement("Click");
-            xmlWriter.WriteAttributeString("name", ""+pos.gameObjectName);
-            xmlWriter.WriteAttributeString("pos3D_x", ""+pos.position.x);
-            xmlWriter.WriteAttributeString("pos3D_y", ""+pos.position.y);
-            xmlWriter.WriteAttributeString("pos3D_z", ""+pos.position.z);
-            xmlWriter.WriteAttributeString("time", ""+pos.time);
+            xmlWriter.WriteAttributeString("name", ""+click.gameObjectName);
+            xmlWriter.WriteAttributeString("pos3D_x", ""+click.position.x);
+            xmlWriter.WriteAttributeString("pos3D_y", ""+click.position.y);
+            xmlWriter.WriteAttributeString("pos3D_z", ""+click.position.z);
+            xmlWriter.WriteAttributeString("time", ""+click.time);
             xmlWriter.WriteEndElement();
         }
         xmlWriter.WriteEndElement();
@@ -584,13 +576,11 @@ public class SolutionRecorder : MonoBehaviour
     }
     
     public virtual void ReadXML( string filename ) {
-        TextAsset txtAsset = new TextAsset();
         string path = "SolutionsXML/"+filename;
-        txtAsset = (TextAsset)Resources.Load( path,  typeof(TextAsset));
+        TextAsset txtAsset = (TextAsset)Resources.Load( path,  typeof(TextAsset));
         
         if (txtAsset){
-            string strings = null;
-            strings = txtAsset.ToString();
+            string strings = txtAsset.ToString();
             XMLParser myParser = new XMLParser();
             XMLNode strings_solutions = myParser.Parse(strings);
             UnityScript.Lang.Array solutions = (UnityScript.Lang.Array)strings_solutions["Solution"];
@@ -599,8 +589,7 @@ public class SolutionRecorder : MonoBehaviour
         
             int i;
             for (i = 0; i < clicks.Count; i++) {
-                XMLNode temp = null;
-                temp = clicks[i] as XMLNode;
+                XMLNode temp = clicks[i] as XMLNode;
                 string string_name = (string)temp["@name"];
                 string string_x = (string)temp["@pos3D_x"];
                 string string_y = (string)temp["@pos3D_y"];

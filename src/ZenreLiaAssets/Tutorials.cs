@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using System.Runtime.Remoting;
-using Object=UnityEngine.Object;
 
 [Serializable]
 public class Tutorial : MonoBehaviour

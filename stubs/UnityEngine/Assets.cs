@@ -29,7 +29,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		byte[] data = new byte[0];
-		public TextAsset() { }
 		internal TextAsset(byte[] data) { this.data = data; }
 		public string text => Encoding.UTF8.GetString(data);
 		public override string ToString() => text;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using UnityScript.Lang;
 
 [Serializable]
 public class TrainWheelsMove : MonoBehaviour{
@@ -40,7 +39,6 @@ public class TrainWheelsMove : MonoBehaviour{
 	private float points_length;
 	public virtual void setOtherWheels (TrainWheelsMove other) {
 		other_wheels = other;
-		return;
 	}
 	public virtual void Start (){
 		result = new Vector3();
@@ -50,12 +48,10 @@ public class TrainWheelsMove : MonoBehaviour{
 		starting = true;
 		result.y = transform.position.y;
 		updatepos();
-		return;
 	}
 	public virtual void setPoints (Vector3[] p){
 		points = p;
 		points_length = iTween.PathLength(points);
-		return;
 	}
 	public virtual void Update (){
 		if( (Mathf.Round(transform.position.x / 5) != currentViaX) || (Mathf.Round(transform.position.z / 5) != currentViaZ)){
@@ -69,8 +65,6 @@ public class TrainWheelsMove : MonoBehaviour{
 				descarrilar = true;
 			}
 		}
-		return;
-		
 	}
 	public virtual void updatepos (){
 		float margenH = 4.4f;
@@ -79,12 +73,9 @@ public class TrainWheelsMove : MonoBehaviour{
 		nextz= transform.position.z;
 		lastx = nextx;
 		lastz = nextz;
-		return;
 	}
 	public virtual float roundHeight (float input ){
-		float result = 0;
-		result = 11 * Mathf.Round(input / 11);
-		return result;
+		return 11 * Mathf.Round(input / 11);
 	}
 	public virtual void calculateNextPoint (float vel_act ,int sentido ){
 		float new_distance = 0;
@@ -121,23 +112,20 @@ public class TrainWheelsMove : MonoBehaviour{
 			new_distance = distance + vel_act * Time.deltaTime;
 			new_angle = new_distance / radius;
 			if(sentido == 1) 
-				new_angle = 1.57079637f - new_angle;			
-			result.x = cx + radius * Mathf.Cos(new_angle + 3.14159274f - ang);
-			result.z = cz + radius * Mathf.Sin(new_angle + 3.14159274f - ang);			
+				new_angle = Mathf.PI/2 - new_angle;			
+			result.x = cx + radius * Mathf.Cos(new_angle + Mathf.PI - ang);
+			result.z = cz + radius * Mathf.Sin(new_angle + Mathf.PI - ang);			
 		}else if (tipo_via == 6){
 			new_distance = distance + vel_act * Time.deltaTime;
 			new_angle = new_distance / radius;
 			if(sentido == 1) 
-				new_angle = 1.57079637f - new_angle;			
-			result.x = cx + radius * Mathf.Cos(new_angle + 3.14159274f - ang + 1.57079637f);
-			result.z = cz + radius * Mathf.Sin(new_angle + 3.14159274f - ang + 1.57079637f);						
+				new_angle = Mathf.PI/2 - new_angle;			
+			result.x = cx + radius * Mathf.Cos(new_angle + Mathf.PI - ang + Mathf.PI/2);
+			result.z = cz + radius * Mathf.Sin(new_angle + Mathf.PI - ang + Mathf.PI/2);						
 		}
-		return;
 	}
 	public virtual void moveNextPoint(float vel_act){
 		float deltaspace = vel_act * Time.deltaTime;
-		float saved_last_vx = last_vx;
-		float saved_last_vz = last_vz;
 		if(tipo_via == 0){
 			nextx += last_vx * Time.deltaTime;
 			nextz += last_vz * Time.deltaTime;
@@ -159,11 +147,9 @@ public class TrainWheelsMove : MonoBehaviour{
 		
 		last_vx = (nextx-last_vx)/(Time.deltaTime*2);
 		last_vz = (nextz-last_vz)/(Time.deltaTime*2);
-		return;
 	}
 	public virtual void setFrenadoVelocidad (float vel ){
 		frenado_velocidad = vel;
-		return;
 	}
 	//No cambia ni cargar marcha ni velocidad_maxima (respetar las obtenidas en el punto de parada).
 	public virtual void setTipoVia (int tipo , Vector3 dir , float cx0 , float cz0 , float ang0 , bool freno ){
@@ -193,14 +179,12 @@ public class TrainWheelsMove : MonoBehaviour{
 		float c;
 		float via_straight_extend = 2.5f;
 		
-		//redondear ?ngulo
+		//redondear ángulo
 		ang=Mathf.Round(ang/(Mathf.PI/2))*(Mathf.PI/2);
 		
 		if((tipo_via == 1) || (tipo_via == 3) || (tipo_via == 4))//Straight rail
 		{
-			float pi2 = 3.141593f;
 			ang = ang%Mathf.PI;
-			pi2 = pi2%Mathf.PI;
 			if(ang < 0.2f)
 				ang = 0;
 			
@@ -239,7 +223,7 @@ public class TrainWheelsMove : MonoBehaviour{
 
 		}else if(tipo_via == 7)	//Bezier path
 		{
-			ang = ang%((float)Math.PI);
+			ang = ang%Mathf.PI;
 			if(ang < 0.2f)
 				ang = 0;
 
@@ -255,11 +239,11 @@ public class TrainWheelsMove : MonoBehaviour{
 			}
 		}else if(tipo_via == 2){	//turn: Calcular si quedan del lado correcto
 			
-			sx = cx + radius * Mathf.Cos(3.14159274f - this.ang);
-			sz = cz + radius * Mathf.Sin(3.14159274f - this.ang);
+			sx = cx + radius * Mathf.Cos(Mathf.PI - this.ang);
+			sz = cz + radius * Mathf.Sin(Mathf.PI - this.ang);
 			
-			tx = cx + radius * Mathf.Cos((3*3.14159274f / 2) - this.ang);
-			tz = cz + radius * Mathf.Sin((3*3.14159274f / 2) - this.ang);
+			tx = cx + radius * Mathf.Cos((3*Mathf.PI / 2) - this.ang);
+			tz = cz + radius * Mathf.Sin((3*Mathf.PI / 2) - this.ang);
 			
 			float la = Mathf.Atan2(sz - cz, sx - cx);
 			float lao = Mathf.Atan2(tz - cz, tx - cx);
@@ -285,18 +269,18 @@ public class TrainWheelsMove : MonoBehaviour{
 			
 			lw = distance / radius; 
 			if(sentido == 1) 
-				lw = 1.57079637f - lw;
+				lw = Mathf.PI/2 - lw;
 			
-			nextx = cx + radius * Mathf.Cos(lw + 3.14159274f - this.ang);
-			nextz = cz + radius * Mathf.Sin(lw + 3.14159274f - this.ang);
+			nextx = cx + radius * Mathf.Cos(lw + Mathf.PI - this.ang);
+			nextz = cz + radius * Mathf.Sin(lw + Mathf.PI - this.ang);
 		}
 		else if (tipo_via == 6){//turn: Calcular si quedan del lado correcto
 			
-			sx = cx + radius * Mathf.Cos(3.14159274f - this.ang + 3.14159274f/2);
-			sz = cz + radius * Mathf.Sin(3.14159274f - this.ang + 3.14159274f/2);
+			sx = cx + radius * Mathf.Cos(Mathf.PI - this.ang + Mathf.PI/2);
+			sz = cz + radius * Mathf.Sin(Mathf.PI - this.ang + Mathf.PI/2);
 			
-			tx = cx + radius * Mathf.Cos((3*3.14159274f / 2) - this.ang +  + 3.14159274f/2);
-			tz = cz + radius * Mathf.Sin((3*3.14159274f / 2) - this.ang + + 3.14159274f/2);
+			tx = cx + radius * Mathf.Cos((3*Mathf.PI / 2) - this.ang + Mathf.PI/2);
+			tz = cz + radius * Mathf.Sin((3*Mathf.PI / 2) - this.ang + Mathf.PI/2);
 			
 			float la = Mathf.Atan2(sz - cz, sx - cx);
 			float lao = Mathf.Atan2(tz - cz, tx - cx);
@@ -323,12 +307,11 @@ public class TrainWheelsMove : MonoBehaviour{
 			
 			lw = distance / radius; 
 			if(sentido == 1) 
-				lw = 1.57079637f - lw;
+				lw = Mathf.PI/2 - lw;
 			
-			nextx = cx + radius * Mathf.Cos(lw + 3.14159274f - this.ang + 3.14159274f/2);
-			nextz = cz + radius * Mathf.Sin(lw + 3.14159274f - this.ang + 3.14159274f/2);
+			nextx = cx + radius * Mathf.Cos(lw + Mathf.PI - this.ang + Mathf.PI/2);
+			nextz = cz + radius * Mathf.Sin(lw + Mathf.PI - this.ang + Mathf.PI/2);
 		}
-		return;
 	}
 	//Normaliza ang en [0, 2*Math.PI)
 	public virtual float normalizarAngulo (float ang ){

@@ -14,8 +14,8 @@ public class Railway_2x2_curve : Railway
 		int j;
 		int k;
 		ang = transform.rotation.ToEulerAngles().y;
-		cx = transform.position.x - 7.5f * Mathf.Cos(0.7853982f - ang + 3.1415927f);
-		cz = transform.position.z - 7.5f * Mathf.Sin(0.7853982f - ang + 3.1415927f);
+		cx = transform.position.x - 7.5f * Mathf.Cos(Mathf.PI/4 - ang + Mathf.PI);
+		cz = transform.position.z - 7.5f * Mathf.Sin(Mathf.PI/4 - ang + Mathf.PI);
 		i = ((int)Mathf.Round((transform.position.x - 2.5f) / 5));
 		j = ((int)Mathf.Round((transform.position.z - 2.5f) / 5));
 		k = ((int)Mathf.Round(transform.position.y / 11));

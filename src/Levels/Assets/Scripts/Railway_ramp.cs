@@ -11,23 +11,23 @@ public class Railway_ramp : Railway
 	public void Start()
 	{
 		int ix;
-		int i;
-		int j;
+		int iz;
+		int iy;
 		int k;
 		int l;
 		float flatPoints;
 		float step;
 		ang = transform.rotation.ToEulerAngles().y;
 		ix = ((int)Mathf.Round(transform.position.x / 5));
-		i = ((int)Mathf.Round(transform.position.z / 5));
-		j = ((int)Mathf.Round(transform.position.y / 11));
+		iz = ((int)Mathf.Round(transform.position.z / 5));
+		iy = ((int)Mathf.Round(transform.position.y / 11));
 		k = 0;
 		while(k < 5)
 		{
 			if(k < 4)
-				ViasIndex.getInstance().addViaIndex(((int)Mathf.Round(ix + k * Mathf.Cos(ang))),j,((int)Mathf.Round(i - k * Mathf.Sin(ang))),this);
+				ViasIndex.getInstance().addViaIndex(((int)Mathf.Round(ix + k * Mathf.Cos(ang))),iy,((int)Mathf.Round(iz - k * Mathf.Sin(ang))),this);
 			if(k >= 3)
-				ViasIndex.getInstance().addViaIndex(((int)Mathf.Round(ix + k * Mathf.Cos(ang))),j - 1,((int)Mathf.Round(i - k * Mathf.Sin(ang))),this);
+				ViasIndex.getInstance().addViaIndex(((int)Mathf.Round(ix + k * Mathf.Cos(ang))),iy - 1,((int)Mathf.Round(iz - k * Mathf.Sin(ang))),this);
 			k++;
 		}
 		flatPoints = 4;
@@ -35,24 +35,24 @@ public class Railway_ramp : Railway
 		float heightOffset = 4;
 		points = new Vector3[((int)(numPoints + 1))];
 		l = 0;
-		while((float)l < numPoints)
+		while(l < numPoints)
 		{
-			if((float)l < flatPoints)
+			if(l < flatPoints)
 			{
-				points[l] = new Vector3(ix * 5 + (l - 2.5f) * Mathf.Cos(ang),j * 11 + heightOffset,i * 5 - (l - 2.5f) * Mathf.Sin(ang));
+				points[l] = new Vector3(ix * 5 + (l - 2.5f) * Mathf.Cos(ang),iy * 11 + heightOffset,iz * 5 - (l - 2.5f) * Mathf.Sin(ang));
 			}
-			else if((float)l <= numPoints - flatPoints)
+			else if(l <= numPoints - flatPoints)
 			{
-				step = ((float)l - flatPoints);
-				points[l] = new Vector3(ix * 5 + (l - 2.5f) * Mathf.Cos(ang),j * 11 - 11 * step / (numPoints - 2 * flatPoints) + heightOffset,i * 5 - (l - 2.5f) * Mathf.Sin(ang));
+				step = (l - flatPoints);
+				points[l] = new Vector3(ix * 5 + (l - 2.5f) * Mathf.Cos(ang),iy * 11 - 11 * step / (numPoints - 2 * flatPoints) + heightOffset,iz * 5 - (l - 2.5f) * Mathf.Sin(ang));
 			}
 			else
 			{
-				points[l] = new Vector3(ix * 5 + (l - 2.5f) * Mathf.Cos(ang),(j - 1) * 11 + heightOffset,i * 5 - (l - 2.5f) * Mathf.Sin(ang));
+				points[l] = new Vector3(ix * 5 + (l - 2.5f) * Mathf.Cos(ang),(iy - 1) * 11 + heightOffset,iz * 5 - (l - 2.5f) * Mathf.Sin(ang));
 			}
 			l++;
 		}
-		points[(int)numPoints] = new Vector3(ix * 5 + (numPoints - 2.5f) * Mathf.Cos(ang),(j - 1) * 11 + heightOffset,i * 5 - (numPoints - 2.5f) * Mathf.Sin(ang));
+		points[(int)numPoints] = new Vector3(ix * 5 + (numPoints - 2.5f) * Mathf.Cos(ang),(iy - 1) * 11 + heightOffset,iz * 5 - (numPoints - 2.5f) * Mathf.Sin(ang));
 	}
 	
 	public override void OnTriggerEnterNew(GameObject other)

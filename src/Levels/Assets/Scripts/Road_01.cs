@@ -98,17 +98,13 @@ public class Road_01 : Road
 	
 	public override CarMovement getTrain()
 	{
-		CarMovement mov;
-		mov = null;
 		if(currentTrainWheel1 != null)
 		{
-			mov = currentTrainWheel1.transform.parent.GetComponent<CarMovement>();
-			return mov;
+			return currentTrainWheel1.transform.parent.GetComponent<CarMovement>();
 		}
 		else if(currentTrainWheel2 != null)
 		{
-			mov = currentTrainWheel2.transform.parent.GetComponent<CarMovement>();
-			return mov;
+			return currentTrainWheel2.transform.parent.GetComponent<CarMovement>();
 		}
 		return null;
 	}

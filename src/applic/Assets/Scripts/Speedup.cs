@@ -24,7 +24,6 @@ public class Speedup : MonoBehaviour {
 
 	public new void OnTriggerEnter(Collider other) {
 		if (other.tag == "Player") {
-			TrainMovement tm = other.GetComponent<TrainMovement>();
 			high.setEnabled();
 			hay_train = true;
 		}
@@ -32,7 +31,6 @@ public class Speedup : MonoBehaviour {
 	
 	public new void OnTriggerExit(Collider other) {
 		if (other.tag == "Player") {
-			TrainMovement tm = other.GetComponent<TrainMovement>();
 			high.setDisabled();
 			hay_train = false;
 			setAceleracion(false);

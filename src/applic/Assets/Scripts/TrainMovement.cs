@@ -141,10 +141,9 @@ public class TrainMovement : MonoBehaviour {
 	}
 	
 	public IEnumerator playFireworks() {
-		Transform exp = null;
-		exp = transform.Find("fireworks");
+		Transform exp = transform.Find("fireworks");
 		exp.gameObject.SetActiveRecursively(true);
-		yield return new WaitForSeconds((float)1);
+		yield return new WaitForSeconds(1);
 		AudioSource.PlayClipAtPoint(fireworks_clip, transform.position);
 	}
 	
@@ -245,10 +244,9 @@ public class TrainMovement : MonoBehaviour {
 			}
 			if (jumping) {
 				transform.position = jumping_position;
-				float new_rot = jumping_rotation;
 				Quaternion r = transform.rotation;
 				Vector3 q = r.eulerAngles;
-				q.y = new_rot;
+				q.y = jumping_rotation;
 				r.eulerAngles = q;
 				transform.rotation = r;
 				
@@ -315,7 +313,7 @@ public class TrainMovement : MonoBehaviour {
 					
 					if (last_ang != -100000) {
 						float diff = Mathf.Abs(new_ang - last_ang);
-						diff = Mathf.Round(diff * 180 /3.1415926535897932384626433832795f);
+						diff = Mathf.Round(diff * 180 / Mathf.PI);
 						while (diff >= 341)
 							diff -= 360;
 						diff = Mathf.Abs(diff);

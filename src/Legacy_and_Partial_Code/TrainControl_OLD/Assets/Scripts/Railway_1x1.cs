@@ -85,11 +85,9 @@ public class Railway_1x1 : Railway
 	
 	public override TrainMovement getTrain()
 	{
-		TrainMovement mov;
 		if(currentTrainWheel != null)
 		{
-			mov = currentTrainWheel.transform.parent.GetComponent<TrainMovement>();
-			return mov;
+			return currentTrainWheel.transform.parent.GetComponent<TrainMovement>();
 		}
 		return null;
 	}

@@ -36,30 +36,30 @@ public class Railway_2x2_bifurc : Railway
 		int j;
 		int k;
 		int rot;
-		high = (HighlightPlane)transform.parent.parent.transform.Find("hilight_plane").GetComponent<HighlightPlane>();
+		high = transform.parent.parent.transform.Find("hilight_plane").GetComponent<HighlightPlane>();
 		ang = transform.rotation.ToEulerAngles().y;
 		if(tipo_bifurcacion == 1)
 		{
-			cx = transform.position.x - 7.5f * Mathf.Cos(0.7853982f - ang + 3.1415927f);
-			cz = transform.position.z - 7.5f * Mathf.Sin(0.7853982f - ang + 3.1415927f);
+			cx = transform.position.x - 7.5f * Mathf.Cos(Mathf.PI/4 - ang + Mathf.PI);
+			cz = transform.position.z - 7.5f * Mathf.Sin(Mathf.PI/4 - ang + Mathf.PI);
 		}
 		else if(tipo_bifurcacion == 2)
 		{
-			cx = transform.position.x - 7.5f * Mathf.Cos(0.7853982f - ang - 1.57079637f);
-			cz = transform.position.z - 7.5f * Mathf.Sin(0.7853982f - ang - 1.57079637f);
+			cx = transform.position.x - 7.5f * Mathf.Cos(Mathf.PI/4 - ang - Mathf.PI/2);
+			cz = transform.position.z - 7.5f * Mathf.Sin(Mathf.PI/4 - ang - Mathf.PI/2);
 		}
 		else if(tipo_bifurcacion == 3)
 		{
 			cx = transform.position.x + (-4.659f * Mathf.Sin(ang) - 0.154f * Mathf.Cos(ang));
 			cz = transform.position.z + (-4.659f * Mathf.Cos(ang) + 0.154f * Mathf.Sin(ang));
-			cx2 = cx - 7.5f * Mathf.Cos(0.7853982f - ang + 1.57079637f);
-			cz2 = cz - 7.5f * Mathf.Sin(0.7853982f - ang + 1.57079637f);
+			cx2 = cx - 7.5f * Mathf.Cos(Mathf.PI/4 - ang + Mathf.PI/2);
+			cz2 = cz - 7.5f * Mathf.Sin(Mathf.PI/4 - ang + Mathf.PI/2);
 			cx = transform.position.x + (0.34132f * Mathf.Sin(ang) - 0.154f * Mathf.Cos(ang));
 			cz = transform.position.z + (0.34132f * Mathf.Cos(ang) + 0.154f * Mathf.Sin(ang));
-			cx1 = cx - 7.5f * Mathf.Cos(0.7853982f - ang + 3.1415927f);
-			cz1 = cz - 7.5f * Mathf.Sin(0.7853982f - ang + 3.1415927f);
+			cx1 = cx - 7.5f * Mathf.Cos(Mathf.PI/4 - ang + Mathf.PI);
+			cz1 = cz - 7.5f * Mathf.Sin(Mathf.PI/4 - ang + Mathf.PI);
 			ang1 = ang;
-			ang2 = ang + 3.1415927f;
+			ang2 = ang + Mathf.PI;
 		}
 		if(tipo_bifurcacion == 3)
 		{
@@ -75,7 +75,7 @@ public class Railway_2x2_bifurc : Railway
 		i = ((int)Mathf.Round((transform.position.x - 2.5f) / 5));
 		j = ((int)Mathf.Round((transform.position.z - 2.5f) / 5));
 		k = ((int)Mathf.Round(transform.position.y / 11));
-		quarter = (ang / 1.57079637f);
+		quarter = ang / (Mathf.PI/2);
 		rot = ((int)Mathf.Round(quarter));
 		rot %= 4;
 		ViasIndex.getInstance().addViaIndex(i,k,j,this);
@@ -138,8 +138,6 @@ public class Railway_2x2_bifurc : Railway
 				{
 					float nx;
 					float nz;
-					nx = default(float);
-					nz = default(float);
 					if(tipo_bifurcacion == 1)
 					{
 						nx = cx - Mathf.Cos(-ang) * 5 - 7.85f * Mathf.Sin(ang);
@@ -147,8 +145,8 @@ public class Railway_2x2_bifurc : Railway
 					}
 					else
 					{
-						nx = cx - Mathf.Cos(3.1415927f - ang) * 5 - 7.85f * Mathf.Sin(ang);
-						nz = cz - Mathf.Sin(3.1415927f - ang) * 5 - 7.85f * Mathf.Cos(ang);
+						nx = cx - Mathf.Cos(Mathf.PI - ang) * 5 - 7.85f * Mathf.Sin(ang);
+						nz = cz - Mathf.Sin(Mathf.PI - ang) * 5 - 7.85f * Mathf.Cos(ang);
 					}
 					script.setTipoVia(4,(transform.rotation * Vector3.right),nx,nz,ang,false);
 				}
@@ -189,7 +187,6 @@ public class Railway_2x2_bifurc : Railway
 			WorldUpdater.num_clicks++;
 			high.setClick();
 			animacion = true;
-			i = default(int);
 			if(state == MODO_RECTA)
 				i = 1;
 			else

@@ -5,11 +5,11 @@ public class InminentCollision : MonoBehaviour {
     AudioClip ding_clip;
 
     public virtual void Start() {
-        this.ding_clip = (AudioClip)UnityEngine.Resources.Load("Audio/pito", typeof(AudioClip));
+        this.ding_clip = (AudioClip)Resources.Load("Audio/pito", typeof(AudioClip));
     }
 
     public virtual void OnTriggerEnter(Collider other) {
-        if ((other.name == "TrainAudios")) AudioSource.PlayClipAtPoint(this.ding_clip, ((Component)this).transform.position);
+        if (other.name == "TrainAudios") AudioSource.PlayClipAtPoint(this.ding_clip, transform.position);
     }
 
     public virtual void Main() {
