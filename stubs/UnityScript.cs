@@ -1,5 +1,4 @@
 // Stand-in for the UnityScript runtime library (UnityScript.Lang): the Array class and the parse built-ins.
-using System;
 using System.Collections;
 using System.Globalization;
 using System.Text.RegularExpressions;

@@ -28,7 +28,7 @@ namespace UnityEngine
 
 	public class TextAsset : Object
 	{
-		byte[] data = new byte[0];
+		readonly byte[] data;
 		internal TextAsset(byte[] data) { this.data = data; }
 		public string text => Encoding.UTF8.GetString(data);
 		public override string ToString() => text;
